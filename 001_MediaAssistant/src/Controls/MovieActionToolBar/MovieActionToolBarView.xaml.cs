@@ -1,0 +1,35 @@
+using System.ComponentModel.Composition;
+using System.Windows;
+using System.Windows.Controls;
+using MefBasic;
+using Microsoft.Practices.Composite.Events;
+
+namespace MediaAssistant.Controls.MovieActionToolBar
+{
+    /// <summary>
+    /// Interaction logic for MovieMiddleToolBarView.xaml
+    /// </summary>
+    [Export]
+    public partial class MovieActionToolBarView : System.Windows.Controls.UserControl, IView
+    {
+        public MovieActionToolBarView()
+        {
+            // Must run first: it loads the XAML layout and creates starButton.
+            InitializeComponent();
+        }
+
+
+        #region IView Members
+
+        /// <summary>
+        /// Explicit IView member with only a setter; assigning it replaces the control's own
+        /// DataContext, so bindings in the loaded layout resolve against this value.
+        /// </summary>
+        object IView.DataContext
+        {
+            set { DataContext = value; }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using MefBasic;
+
+namespace MediaAssistant.Controls.MusicMiddlePanel
+{
+    /// <summary>
+    /// Interaction logic for MusicMiddlePanelView.xaml
+    /// </summary>
+    [GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+    [Export(typeof(IMusicMiddlePanelView))]
+    public partial class MusicMiddlePanelView : UserControl, IMusicMiddlePanelView
+    {
+        public MusicMiddlePanelView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

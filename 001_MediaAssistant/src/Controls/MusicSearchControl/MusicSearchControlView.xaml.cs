@@ -1,0 +1,20 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using MefBasic;
+
+namespace MediaAssistant.Controls.MusicSearchControl
+{
+    /// <summary>
+    /// Interaction logic for MusicSearchControlView.xaml
+    /// </summary>
+    [GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+    [Export]
+    public partial class MusicSearchControlView : UserControl, IView
+    {
+        public MusicSearchControlView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
