@@ -1264,7 +1264,7 @@ namespace MediaAssistant.DAL
         {
             string ext = Path.GetExtension(m.FullPath);
             return m.TagStatus == "InvalidFile" && File.Exists(m.FullPath) &&
-                   string.Compare(ext, "mp3", StringComparison.OrdinalIgnoreCase) == 0;
+                   string.Compare(ext, ".mp3", StringComparison.OrdinalIgnoreCase) == 0;
         }
 
         public IEnumerable<Movie> GetRecentlyAddedMovies(Profile selectedProfile)

@@ -1024,8 +1024,8 @@ namespace MediaAssistant.DAL {
         }
 
         private static System.Data.SQLite.SQLiteConnection GetSqLiteConnection() {
-            var connectionString = string.Format(@"data source=""{0}\MediaAssistantDb.s3db""",
-                                                 Helper.SystemHelper.GetAppDataLocation());
+            var connectionString = string.Format(@"data source=""{0}""",
+                                                 System.IO.Path.Combine(Helper.SystemHelper.GetAppDataLocation(), "MediaAssistantDb.s3db"));
             var sqLiteConnection = new System.Data.SQLite.SQLiteConnection(connectionString);
             return sqLiteConnection;
         }

@@ -290,8 +290,15 @@ namespace MediaAssistant.Data
         public IMusicDJ SelectedMusicDJ
         {
             get { return _selectedMusicDJ; }
-            set { _selectedMusicDJ = value; OnPropertyChanged("SelectedMusicDJ"); }
+            set { _selectedMusicDJ = value; OnPropertyChanged("SelectedMusicDJ"); SetValue(SelectedMusicDJProperty, value); }
         }
+
+        /// <summary>
+        /// Carries a DJ change to DoPropertyChanged. The field stays the value that is read, since
+        /// jobs read SelectedMusicDJ off the owning thread.
+        /// </summary>
+        public static readonly DependencyProperty SelectedMusicDJProperty =
+            DependencyProperty.Register("SelectedMusicDJ", typeof(IMusicDJ), typeof(LibraryDataSource), new UIPropertyMetadata(null, OnPropertyChanged));
 
         #endregion
 

@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
+using MediaAssistant.Data;
 using MefBasic;
 using Microsoft.Practices.Composite.Events;
 
@@ -18,6 +19,16 @@ namespace MediaAssistant.Controls.MovieActionToolBar
             InitializeComponent();
         }
 
+
+        /// <summary>
+        /// The toolbar binds to the shared data source: the selected movie and its commands.
+        /// </summary>
+        [Import]
+        public LibraryDataSource DataSource
+        {
+            get { return (LibraryDataSource)DataContext; }
+            set { DataContext = value; }
+        }
 
         #region IView Members
 

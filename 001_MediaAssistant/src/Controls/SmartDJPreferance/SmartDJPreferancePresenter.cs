@@ -41,10 +41,17 @@ namespace MediaAssistant.Controls.SmartDJPreferance
         }
 
         /// <summary>
-        /// Closes on any result. The values are not written back to the registry here.
+        /// Closes on any result. Ok writes the values back to the registry.
         /// </summary>
         public bool OnClosing(DialogResult dialogResult)
         {
+            if (dialogResult == DialogResult.Ok)
+            {
+                RegistryHelper.GenrePreferance = GenrePreferance;
+                RegistryHelper.AlbumPreferance = AlbumPreferance;
+                RegistryHelper.ArtistPreferance = ArtistPreferance;
+                RegistryHelper.ComposerPreferance = ComposerPreferance;
+            }
             return true;
         }
 

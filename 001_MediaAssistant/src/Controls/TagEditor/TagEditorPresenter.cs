@@ -209,6 +209,12 @@ namespace MediaAssistant.Controls.TagEditor
                 WaitScreenService.AdvanceProgress();
             }
             DatabaseManager.Instance.TurnOffSaving = false;
+
+            // The edits are saved and relinked by UpdateMusicAction; the tag writer then puts them
+            // into the files.
+            var job = new Job(UpdateMusicAction);
+            job.Store.Add(musics.ToList());
+            job.StartBlocked();
           
             WaitScreenService.Hide();
         }

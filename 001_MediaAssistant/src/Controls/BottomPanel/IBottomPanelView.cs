@@ -1,0 +1,8 @@
+using MefBasic;
+
+namespace MediaAssistant.Controls.BottomPanel
+{
+    public interface IBottomPanelView : IView
+    {
+    }
+}

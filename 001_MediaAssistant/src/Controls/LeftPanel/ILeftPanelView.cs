@@ -1,0 +1,8 @@
+using MefBasic;
+
+namespace MediaAssistant.Controls.LeftPanel
+{
+    public interface ILeftPanelView : IView
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using MefBasic;
+
+namespace MediaAssistant.Controls.MovieMiddlePanel
+{
+    public interface IMovieMiddlePanelView : IView
+    {
+    }
+}

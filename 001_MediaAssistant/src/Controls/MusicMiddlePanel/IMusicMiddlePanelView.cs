@@ -1,0 +1,8 @@
+using MefBasic;
+
+namespace MediaAssistant.Controls.MusicMiddlePanel
+{
+    public interface IMusicMiddlePanelView : IView
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using MefBasic;
+
+namespace MediaAssistant.Controls.PlayerControl
+{
+    public interface IPlayerControlView : IView
+    {
+    }
+}

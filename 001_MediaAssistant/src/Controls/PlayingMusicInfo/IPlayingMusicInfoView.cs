@@ -1,0 +1,8 @@
+using MefBasic;
+
+namespace MediaAssistant.Controls.PlayingMusicInfo
+{
+    public interface IPlayingMusicInfoView : IView
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using MefBasic;
+
+namespace MediaAssistant.Controls.TopPanel
+{
+    public interface ITopPanelView : IView
+    {
+    }
+}

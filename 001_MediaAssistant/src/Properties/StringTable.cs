@@ -1,0 +1,7 @@
+namespace MediaAssistant.Properties
+{
+    public static class StringTable
+    {
+        public const string StopingRrunningServicesMessage = "Stopping running services";
+    }
+}

@@ -1,0 +1,7 @@
+namespace MediaAssistant.DAL
+{
+    public interface IId
+    {
+        int Id { get; }
+    }
+}
