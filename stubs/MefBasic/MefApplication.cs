@@ -13,7 +13,13 @@ namespace MefBasic
 
     public class MefApplication : Application
     {
-        public static MefBasicBootstrapper Bootstrapper { get; private set; }
+        /// <summary>
+        /// The bootstrapper that has run.
+        /// </summary>
+        public static MefBasicBootstrapper Bootstrapper
+        {
+            get { return MefBasicBootstrapper.Current; }
+        }
 
         /// <summary>
         /// Each step runs only if the hooks before it did not shut the application down.
@@ -27,8 +33,7 @@ namespace MefBasic
             {
                 return;
             }
-            Bootstrapper = CreateBootstrapper();
-            Bootstrapper.Run();
+            CreateBootstrapper().Run();
             OnBeforeShowingMainWindow();
             if (IsShuttingDown())
             {

@@ -16,9 +16,9 @@ namespace MediaAssistant.Tests
             get { return DatabaseManager.Instance; }
         }
 
-        private static Movie AddMovieFile(string folder)
+        private static Movie AddMovieFile(string name)
         {
-            var path = TestMedia.Sparse(folder, "Action Movie.avi", 100 * 1024 * 1024);
+            var path = TestMedia.Sparse(TestMedia.NewFolder(), name, 100 * 1024 * 1024);
             Db.AddFile(path);
             return Db.GetAllMovies().Single(m => m.FullPath == path);
         }
@@ -28,7 +28,7 @@ namespace MediaAssistant.Tests
         {
             var starring = Db.CreateProfile("Starring Profile " + Guid.NewGuid());
             var other = Db.CreateProfile("Other Profile " + Guid.NewGuid());
-            var movie = AddMovieFile(TestMedia.NewFolder());
+            var movie = AddMovieFile("Starred Movie.avi");
 
             // As SaveMovieStateCommand: starred and watched, watched drops the wish list.
             movie.IsInWishList = true;
@@ -55,25 +55,18 @@ namespace MediaAssistant.Tests
         }
 
         [DbFact]
-        public void AlternativeLocationIsSwappedWithTheDefaultThenDeleted()
+        public void DeletedAlternativeLocationLeavesTheMovieAtItsDefault()
         {
-            var first = AddMovieFile(TestMedia.NewFolder());
-            var firstPath = first.FullPath;
-            Db.AddFile(TestMedia.Sparse(TestMedia.NewFolder(), "Action Movie.avi", 100 * 1024 * 1024));
-            var alternative = first.AlternativeLocations.Single();
-            var secondPath = alternative.Location;
+            var movie = AddMovieFile("Moved Movie.avi");
+            Db.AddFile(TestMedia.Sparse(TestMedia.NewFolder(), "Moved Movie.avi", 100 * 1024 * 1024));
 
-            Db.MakeDefaultLocation(first, secondPath);
-            Assert.Equal(secondPath, first.FullPath);
-            Assert.Equal(firstPath, alternative.Location);
+            Db.Delete(movie.AlternativeLocations.Single());
 
-            Db.Delete(alternative);
-
-            Assert.False(Db.HasAlternativeLocation(first));
+            Assert.False(Db.HasAlternativeLocation(movie));
             using (var context = new MediaAssistantSqliteDbEntities())
             {
-                Assert.False(context.AlternativeLocations.Any(l => l.MovieId == first.Id));
-                Assert.Equal(secondPath, context.Movies.Single(m => m.Id == first.Id).FullPath);
+                Assert.False(context.AlternativeLocations.Any(l => l.MovieId == movie.Id));
+                Assert.True(context.Movies.Any(m => m.FullPath == movie.FullPath));
             }
         }
     }

@@ -10,7 +10,6 @@ using MediaAssistant.Controls.Dialog;
 using MediaAssistant.Controls.MessageBox;
 using Newtonsoft.Json.Linq;
 using MediaAssistant.Data;
-using MediaAssistant.Controls.Library;
 using MediaAssistant.Controls.WaitScreen;
 using MefBasic.Data;
 
@@ -89,9 +88,6 @@ namespace MediaAssistant.Controls.AddMovie
 
         [Import]
         private LibraryDataSource DataSource { get; set; }
-
-        [Import]
-        private LibraryPresenter LibraryPresenter { get; set; }
 
         #region IDialogContentPresenter Members
 

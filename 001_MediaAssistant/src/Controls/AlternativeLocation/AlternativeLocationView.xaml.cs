@@ -8,9 +8,7 @@ using MefBasic.Commans;
 using MefBasic.Data;
 using MediaAssistant.DAL;
 using MediaAssistant.Data;
-using MediaAssistant.Extentions;
 using MediaAssistant.Management;
-using MediaAssistant.MessageEvents;
 using Microsoft.Practices.Composite.Events;
 
 using Microsoft.Practices.Composite.Presentation.Events;

@@ -22,5 +22,19 @@ namespace MediaAssistant.Controls.LeftPanel
         public LeftPanelPresenter(ILeftPanelView view) : base(view)
         {
         }
+
+        public static readonly DependencyProperty DataSourceProperty =
+            DependencyProperty.Register("DataSource", typeof (LibraryDataSource), typeof (LeftPanelPresenter),
+                                        new UIPropertyMetadata(null));
+
+        /// <summary>
+        /// The tree and the selection live in the shared data source.
+        /// </summary>
+        [Import]
+        public LibraryDataSource DataSource
+        {
+            get { return (LibraryDataSource) GetValue(DataSourceProperty); }
+            set { SetValue(DataSourceProperty, value); }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using System.Windows;
 using MefBasic;
 namespace MediaAssistant.Controls.LeftPanel {
 	[Export(typeof(ILeftPanelView))]
@@ -14,6 +15,13 @@ namespace MediaAssistant.Controls.LeftPanel {
 			set {
 				this.DataContext = value;
 			}
+		}
+
+		/// <summary>
+		/// Opening or closing an item changes the listed tree, so the list is made again.
+		/// </summary>
+		private void HandleExpandClick(object sender, RoutedEventArgs e) {
+			((LeftPanelPresenter)DataContext).DataSource.RefreshOrderedLibraryItems();
 		}
 	}
 }

@@ -8,7 +8,7 @@ using Microsoft.Practices.Composite.Events;
 namespace MediaAssistant.Controls.MovieActionToolBar
 {
     /// <summary>
-    /// Interaction logic for MovieMiddleToolBarView.xaml
+    /// Interaction logic for MovieActionToolBarView.xaml
     /// </summary>
     [Export]
     public partial class MovieActionToolBarView : System.Windows.Controls.UserControl, IView

@@ -6,7 +6,6 @@ using MefBasic;
 using MefBasic.Extensions;
 using MediaAssistant.DAL;
 using MediaAssistant.Data;
-using MediaAssistant.MessageEvents;
 using Microsoft.Practices.Composite.Presentation.Events;
 
 namespace MediaAssistant.Controls.MovieDetail
@@ -20,6 +19,20 @@ namespace MediaAssistant.Controls.MovieDetail
         public MovieDetailView()
         {
             InitializeComponent();            
+        }
+
+        /// <summary>
+        /// A movie read from the store gets its genre and people lists here, when it is shown.
+        /// </summary>
+        private void HandleMovieChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            DatabaseManager.Instance.UpdateMovieDetails(e.NewValue as Movie);
+        }
+
+        private void HandleYearClick(object sender, RoutedEventArgs e)
+        {
+            var dataSource = (LibraryDataSource)DataContext;
+            dataSource.SelectYear(dataSource.SelectedMovie.Year.Value);
         }
 
         #region IView Members

@@ -8,7 +8,6 @@ using MefBasic.Data;
 using MediaAssistant.DAL;
 using MediaAssistant.Data;
 using MediaAssistant.Management;
-using MediaAssistant.MessageEvents;
 using Microsoft.Practices.Composite.Events;
 
 using Microsoft.Practices.Composite.Presentation.Events;

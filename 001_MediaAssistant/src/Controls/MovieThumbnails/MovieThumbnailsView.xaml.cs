@@ -11,7 +11,6 @@ using MefBasic.Threading;
 namespace MediaAssistant.Controls.MovieThumbnails
 {
     using MediaAssistant.DAL;
-    using MediaAssistant.MessageEvents;
 
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Composite.Presentation.Events;

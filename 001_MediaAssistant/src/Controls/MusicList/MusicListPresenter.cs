@@ -17,6 +17,8 @@ using Microsoft.Practices.Composite.Events;
 
 namespace MediaAssistant.Controls.MusicList
 {
+    using MessageBox = System.Windows.MessageBox;
+
     [Export(typeof (MusicListPresenter))]
     public class MusicListPresenter : APresenter<IMusicListView>
     {

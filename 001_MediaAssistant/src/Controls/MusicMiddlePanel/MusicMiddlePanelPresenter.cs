@@ -1,5 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Windows;
+using MediaAssistant.Controls.MusicList;
+using MediaAssistant.Controls.MusicSearchControl;
 using MediaAssistant.Data;
 using MefBasic;
 
@@ -37,6 +39,26 @@ namespace MediaAssistant.Controls.MusicMiddlePanel
         {
             get { return (LibraryDataSource) GetValue(DataSourceProperty); }
             set { SetValue(DataSourceProperty, value); }
+        }
+
+        private MusicSearchControlPresenter _musicSearchControlPresenter;
+        private MusicListPresenter _musicListPresenter;
+
+        /// <summary>
+        /// The view shows the search control and the music list of these presenters.
+        /// </summary>
+        [Import]
+        public MusicSearchControlPresenter MusicSearchControlPresenter
+        {
+            get { return _musicSearchControlPresenter; }
+            set { _musicSearchControlPresenter = value; OnPropertyChanged("MusicSearchControlPresenter"); }
+        }
+
+        [Import]
+        public MusicListPresenter MusicListPresenter
+        {
+            get { return _musicListPresenter; }
+            set { _musicListPresenter = value; OnPropertyChanged("MusicListPresenter"); }
         }
     }
 }

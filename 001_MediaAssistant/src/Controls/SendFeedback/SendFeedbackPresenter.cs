@@ -10,6 +10,8 @@ using MefBasic;
 
 namespace MediaAssistant.Controls.SendFeedback
 {
+    using MessageBox = System.Windows.MessageBox;
+
     /// <summary>
     /// NonShared means each import gets a new presenter, so typed fields from one dialog do not
     /// carry into the next.

@@ -6,7 +6,6 @@ using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using MediaAssistant.Controls.Confirmation;
 using MediaAssistant.Controls.Dialog;
 using MediaAssistant.DAL;
 using MediaAssistant.Data;
