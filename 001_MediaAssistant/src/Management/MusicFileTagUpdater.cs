@@ -5,8 +5,9 @@ using MefBasic.Helper;
 namespace MediaAssistant.Management
 {
     /// <summary>
-    /// Writes edited tags (TagStatus "InvalidFile") into the music files and relinks the music. The
-    /// playing file is closed while it is written and then resumed.
+    /// Reads the tags of newly added music (TagStatus "InvalidData") and links it under its
+    /// categories; writes edited tags (TagStatus "InvalidFile") into the music files and relinks the
+    /// music. The playing file is closed while it is written and then resumed.
     /// </summary>
     [Export]
     public class MusicFileTagUpdater : BackgroundScanner
@@ -18,6 +19,15 @@ namespace MediaAssistant.Management
 
         protected override void TryToScan()
         {
+            foreach (var music in DatabaseManager.Instance.GetMusicWithInvalidData())
+            {
+                if (ShallReturn())
+                {
+                    return;
+                }
+                PauseIfRequested();
+                DatabaseManager.Instance.UpdateTagAndLink(music);
+            }
             foreach (var music in DatabaseManager.Instance.GetMusicWithInvalidFile())
             {
                 if (ShallReturn())

@@ -15,8 +15,8 @@ namespace MediaAssistant.Controls.SmartDJPreferance
     public class SmartDJPreferancePresenter : APresenter<SmartDJPreferanceView>, IDialogContentPresenter
     {
         /// <summary>
-        /// Defaults are read from the registry once, when the type initializes, so later registry
-        /// changes do not alter them for this process.
+        /// Defaults are read from the registry when the type initializes; each new presenter then
+        /// takes the values saved since.
         /// </summary>
         public static readonly DependencyProperty GenrePreferanceProperty =
             DependencyProperty.Register("GenrePreferance", typeof(int), typeof(SmartDJPreferancePresenter),
@@ -38,6 +38,10 @@ namespace MediaAssistant.Controls.SmartDJPreferance
         public SmartDJPreferancePresenter(SmartDJPreferanceView view)
             : base(view)
         {
+            GenrePreferance = RegistryHelper.GenrePreferance;
+            AlbumPreferance = RegistryHelper.AlbumPreferance;
+            ArtistPreferance = RegistryHelper.ArtistPreferance;
+            ComposerPreferance = RegistryHelper.ComposerPreferance;
         }
 
         /// <summary>
