@@ -1,9 +1,11 @@
 // Stand-in for the two online services Media Assistant asks over HTTP and that can't be reached here:
 // the film database's JSON API (IMDBMovieScanner: "?i=<IMDb id>" or "?t=<title>", answered from
-// movies.txt, unknown -> the service's {"Response":"False",...}) and the TasteKid recommendation
-// service (MediaAssistantSqliteDbEntities: "?q=<title>&type=movie&format=JSON", answered with the
-// movies of movies.txt sharing a genre with that title). The program reaches it unchanged through an
-// HTTP proxy setting pointing at 127.0.0.1:<port>; every request line carries the full address.
+// movies.txt, unknown -> the service's {"Response":"False",...}) with the posters its answers name
+// ("http://posters.invalid/<id>.gif", each answered with a blank placeholder image), and the TasteKid
+// recommendation service (MediaAssistantSqliteDbEntities: "?q=<title>&type=movie&format=JSON",
+// answered with the movies of movies.txt sharing a genre with that title). The program reaches it
+// unchanged through an HTTP proxy setting pointing at 127.0.0.1:<port>; every request line carries
+// the full address.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,13 +78,28 @@ namespace MovieServices
                 var target = reader.ReadLine().Split(' ')[1];
                 while (!string.IsNullOrEmpty(reader.ReadLine())) { }
 
-                var body = Encoding.UTF8.GetBytes(Answer(ParseQuery(new Uri(new Uri("http://localhost/"), target).Query)).ToString(Formatting.None));
+                var uri = new Uri(new Uri("http://localhost/"), target);
+                var isPoster = uri.AbsolutePath.EndsWith(".gif");
+                var body = isPoster ? BlankPoster : Encoding.UTF8.GetBytes(Answer(ParseQuery(uri.Query)).ToString(Formatting.None));
                 var header = Encoding.ASCII.GetBytes(string.Format(
-                    "HTTP/1.1 200 OK\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: {0}\r\nConnection: close\r\n\r\n", body.Length));
+                    "HTTP/1.1 200 OK\r\nContent-Type: {0}\r\nContent-Length: {1}\r\nConnection: close\r\n\r\n",
+                    isPoster ? "image/gif" : "application/json; charset=utf-8", body.Length));
                 stream.Write(header, 0, header.Length);
                 stream.Write(body, 0, body.Length);
             }
         }
+
+        /// <summary>
+        /// Every poster address of movies.txt is answered with this blank placeholder: a 1x1 GIF of one
+        /// transparent pixel (header, two-colour table, transparency, image of LZW codes clear, 0, end).
+        /// </summary>
+        private static readonly byte[] BlankPoster =
+            Encoding.ASCII.GetBytes("GIF89a").Concat(new byte[]
+                {
+                    1, 0, 1, 0, 0x80, 0, 0, 0xFF, 0xFF, 0xFF, 0, 0, 0,
+                    0x21, 0xF9, 4, 1, 0, 0, 0, 0,
+                    0x2C, 0, 0, 0, 0, 1, 0, 1, 0, 0, 2, 2, 0x44, 1, 0, 0x3B
+                }).ToArray();
 
         private static Dictionary<string, string> ParseQuery(string query)
         {

@@ -39,8 +39,11 @@ namespace MediaAssistant.Tests
         [DbFact]
         public void AddedMp3HasItsTagsReadAndLinkedUnderArtistAlbumAndGenre()
         {
+            AddMusic(TestMedia.Sparse(TestMedia.NewFolder(), "Earlier Import.mp3", 10));
+            // As the top panel's Add Files / Add Folder do before each import.
+            Db.ClearLastImportedPlaylist();
             var music = AddMusic(TestMedia.Mp3("Tagged Song", "Tagged Artist", "Tagged Album", "Tagged Genre"));
-            Assert.Contains(music, Db.GetLastImportedPlaylist().Musics);
+            Assert.Equal(new[] {music}, Db.GetLastImportedPlaylist().Musics);
             Assert.Contains(music, Db.GetMusicWithInvalidData());
 
             Db.UpdateTagAndLink(music);

@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Text;
 using MediaAssistant.DAL;
+using MediaAssistant.DAL.Helper;
 using MediaAssistant.Management;
 using MovieServices;
 using Newtonsoft.Json.Linq;
@@ -63,11 +65,22 @@ namespace MediaAssistant.Tests
             Assert.Equal(new[] {"Horror", "Sci-Fi"}, stored.Genres.Select(g => g.Title).OrderBy(t => t));
             Assert.Equal("Ridley Scott", stored.Directors.Single().Title);
             Assert.Equal(3, stored.Stars.Count);
+
+            // The poster as the thumbnails' PosterImageConverter has it fetched and stored.
+            Db.UpdatePosterImage(stored, WebRequestHelper.DownloadInCurrentThread(stored.Poster));
+            using (var context = new MediaAssistantSqliteDbEntities())
+            {
+                Assert.StartsWith("GIF89a", Encoding.ASCII.GetString(context.Movies.Single(m => m.Id == stored.Id).PosterImage));
+            }
         }
 
         [DbFact]
-        public void AddMovieDialogLooksUpByIdAndStoresNothing()
+        public void AddMovieDialogLooksUpByIdAndStoresNothingAndAnEmptySearchFindsNothing()
         {
+            JObject empty;
+            Assert.False(new IMDBMovieScanner().ProcessMovie(new Movie {Id = Guid.NewGuid().ToString()}, out empty));
+            Assert.Null(empty.SelectToken("Genre"));
+
             var movie = new Movie {Id = Guid.NewGuid().ToString(), Title = "Typed Title", IMDBId = "tt0068646", Status = "Creating", CreateDate = DateTime.Now};
             JObject answer;
 

@@ -59,7 +59,7 @@ namespace MediaAssistant.Management
         {
             DatabaseManager.Instance.MarkAsProcessing(movie);
             var query = string.IsNullOrEmpty(movie.IMDBId)
-                            ? "t=" + Uri.EscapeDataString(movie.Title ?? Path.GetFileNameWithoutExtension(movie.FileName))
+                            ? "t=" + Uri.EscapeDataString(movie.Title ?? Path.GetFileNameWithoutExtension(movie.FileName) ?? string.Empty)
                             : "i=" + movie.IMDBId;
             jsonObject = JObject.Parse(WebRequestHelper.GetContent(string.Format(URL, query)));
             if (MediaHelper.HasError(jsonObject)) return false;

@@ -149,6 +149,7 @@ namespace MediaAssistant.Controls.TagEditor
             // Sized by musics.Count() to match the one AdvanceProgress call per track below.
             WaitScreenService.Show(musics.Count(),0);
 
+            var updatedMusics = new List<Music>();
             foreach (var music in musics)
             {
                 var hasUpdated = false;
@@ -203,16 +204,17 @@ namespace MediaAssistant.Controls.TagEditor
                 if (hasUpdated)
                 {
                     music.TagStatus = "InvalidFile";
+                    updatedMusics.Add(music);
                 }
 
                 WaitScreenService.AdvanceProgress();
             }
             DatabaseManager.Instance.TurnOffSaving = false;
 
-            // The edits are saved and relinked by UpdateMusicAction; the tag writer then puts them
-            // into the files.
+            // The changed tracks are saved and relinked by UpdateMusicAction; the tag writer then
+            // puts them into the files.
             var job = new Job(UpdateMusicAction);
-            job.Store.Add(musics.ToList());
+            job.Store.Add(updatedMusics);
             job.StartBlocked();
           
             WaitScreenService.Hide();
@@ -227,7 +229,6 @@ namespace MediaAssistant.Controls.TagEditor
             foreach (var music in musics)
             {
                 DatabaseManager.Instance.UpdateAndLink(music);
-                WaitScreenService.AdvanceProgress();
             }
 
         }

@@ -77,6 +77,7 @@ namespace MediaAssistant.Controls.TopPanel
             var dialog = new OpenFileDialog {Filter = Utility.SupportedFileFilter, Multiselect = true};
             if (dialog.ShowDialog() == true)
             {
+                DatabaseManager.Instance.ClearLastImportedPlaylist();
                 DataSource.AddFilesInBackground(dialog.FileNames);
                 DataSource.SelectLastImportedPlaylist();
             }
@@ -87,6 +88,7 @@ namespace MediaAssistant.Controls.TopPanel
             var folderPath = SystemHelper.GetFolderPath(null);
             if (folderPath != null)
             {
+                DatabaseManager.Instance.ClearLastImportedPlaylist();
                 DataSource.AddFolderInBackground(folderPath);
                 DataSource.SelectLastImportedPlaylist();
             }
