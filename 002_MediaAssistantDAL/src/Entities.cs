@@ -930,9 +930,9 @@ namespace MediaAssistant.DAL
             }
             Rated = (string)jsonObject.SelectToken("Rated");
             DateTime released;
-            // DateTime.TryParse uses the current culture, so the same response text can yield
-            // different dates on machines with different regional settings.
-            if (DateTime.TryParse((string)jsonObject.SelectToken("Released"), out released))
+            // The response's dates and numbers are read in the invariant culture, whatever the
+            // machine's regional settings.
+            if (DateTime.TryParse((string)jsonObject.SelectToken("Released"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out released))
             {
                 Released = released;
             }
@@ -940,18 +940,15 @@ namespace MediaAssistant.DAL
             Poster = (string)jsonObject.SelectToken("Poster");
             Runtime = (string)jsonObject.SelectToken("Runtime");
             decimal rating;
-            // decimal.TryParse is culture-sensitive too; under a culture with a comma decimal
-            // separator, "7.5" may not parse as 7.5.
-            if (decimal.TryParse((string)jsonObject.SelectToken("imdbRating"), out rating))
+            if (decimal.TryParse((string)jsonObject.SelectToken("imdbRating"), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out rating))
             {
                 Rating = rating;
             }
             int votes;
             // The vote text carries thousands separators, so commas are stripped before parsing.
-            // For example "12,345" becomes 12345. SelectToken returning null for an absent
-            // "imdbVotes" makes Replace throw, unlike the other fields, which just parse to
-            // nothing. Counts beyond int range fail TryParse and leave Votes unchanged.
-            if (int.TryParse(((string)jsonObject.SelectToken("imdbVotes")).Replace(",", ""), out votes))
+            // For example "12,345" becomes 12345. An absent "imdbVotes" parses to nothing, like the
+            // other fields. Counts beyond int range fail TryParse and leave Votes unchanged.
+            if (int.TryParse(((string)jsonObject.SelectToken("imdbVotes") ?? string.Empty).Replace(",", ""), out votes))
             {
                 Votes = votes;
             }

@@ -349,7 +349,7 @@ namespace MediaAssistant.DAL
                 exisingMovie.Size = fileInfo.Exists ? fileInfo.Length : 0;
                 exisingMovie.SizeText = Utility.GetFileSize((long)exisingMovie.Size.Value);
             }
-            else if (exisingMovie.AlternativeLocations.All(al => al.Location != movie.FullPath))
+            else if (exisingMovie.FullPath != movie.FullPath && exisingMovie.AlternativeLocations.All(al => al.Location != movie.FullPath))
             {
                 AddAlternativeLocation(exisingMovie, movie.FullPath);
             }
@@ -528,7 +528,7 @@ namespace MediaAssistant.DAL
                 .Where(pm => !pm.Watched && pm.Recommendation.HasValue && pm.Recommendation > 0)
                 .OrderByDescending(pm => pm.Recommendation)
                 .Select(pm => pm.MovieId).ToList();
-            return Movies.Where(m => profileMovieIds.Contains(m.Id)).ToList();
+            return Movies.Where(m => profileMovieIds.Contains(m.Id)).ToList().OrderBy(m => profileMovieIds.IndexOf(m.Id));
         }
 
         public IEnumerable<Movie> GetProcessingMovies()
@@ -845,7 +845,8 @@ namespace MediaAssistant.DAL
             AppDomain.CurrentDomain.SetData("DataDirectory", dataDirectory);
 
             // A missing file, or one without a readable DBUpdate table, is overwritten with the
-            // embedded database. Data in such a file is replaced, not upgraded.
+            // embedded database, as is one of an older format. Data in such a file is replaced, not
+            // upgraded. A file that can't be opened otherwise stops the start instead.
             if (!File.Exists(Path.Combine(dataDirectory, "MediaAssistant.sdf")) || !IsSupportedVersion())
             {
                 // database is not found or it is an old version of the database
@@ -874,9 +875,17 @@ namespace MediaAssistant.DAL
             try
             {
                 connection.Open();
+            }
+            catch (SqlCeInvalidDatabaseFormatException)
+            {
+                // A file of an older format is unsupported. Any other failure to open, such as a
+                // locked file, is an error, so the file is never replaced for it.
+                return false;
+            }
+            try
+            {
                 var command = new SqlCeCommand("Select * from DBUpdate", connection);
-                // Any failure, from a missing file to a missing DBUpdate table, reports the file
-                // as unsupported.
+                // A file without a readable DBUpdate table is unsupported.
                 command.ExecuteReader();
                 return true;
             }
@@ -1077,8 +1086,8 @@ namespace MediaAssistant.DAL
                 }
                 else
                 {
-                    // Spaces become '+' in the query string; other characters go in unchanged.
-                    var content = WebRequestHelper.GetContent(string.Format(URL, movieTitle.Replace(" ", "+")));
+                    // The title is escaped for the query string.
+                    var content = WebRequestHelper.GetContent(string.Format(URL, Uri.EscapeDataString(movieTitle)));
                     var jsonObject = JObject.Parse(content);
                     // The response must have a "Similar" object with a "Results" array whose
                     // entries carry "Name". Entries with blank names are dropped.

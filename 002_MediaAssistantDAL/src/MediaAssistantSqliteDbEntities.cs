@@ -513,7 +513,7 @@ namespace MediaAssistant.DAL {
                 exisingMovie.Size = existingMovieFileInfo.Exists ? existingMovieFileInfo.Length : 0;
                 exisingMovie.SizeText = Utility.GetFileSize((long)exisingMovie.Size.Value);
             }
-            else if (!exisingMovie.AlternativeLocations.Any(l => l.Location == movie.FullPath))
+            else if (exisingMovie.FullPath != movie.FullPath && !exisingMovie.AlternativeLocations.Any(l => l.Location == movie.FullPath))
             {
                 AddAlternativeLocation(exisingMovie, movie.FullPath);
             }
@@ -676,11 +676,11 @@ namespace MediaAssistant.DAL {
         }
 
         /// <summary>
-        /// Counts only unwatched movies the profile has a positive recommendation for.
+        /// Counts only unwatched movies the profile has a positive recommendation for, strongest first.
         /// </summary>
         public IEnumerable<Movie> GetRecommendedMovies(Profile selectedProfile) {
             var profileMovieIds = selectedProfile.ProfileMovies.Where(pm => !pm.Watched && pm.Recommendation > 0).OrderByDescending(pm => pm.Recommendation).Select(pm => pm.MovieId).ToList();
-            return Movies.Where(m => profileMovieIds.Contains(m.Id)).ToList();
+            return Movies.Where(m => profileMovieIds.Contains(m.Id)).ToList().OrderBy(m => profileMovieIds.IndexOf(m.Id));
         }
 
         public IEnumerable<Movie> GetProcessingMovies() {
@@ -1213,8 +1213,8 @@ namespace MediaAssistant.DAL {
                     // This is a deferred query and runs again each time it is enumerated.
                     return recommendations.Select(m => m.RecommendedMovieTitle);
                 }
-                // Spaces become '+', so "The Matrix" is sent as "The+Matrix".
-                var webRequest = Helper.WebRequestHelper.GetContent(string.Format(URL, movieTitle.Replace(" ", "+")));
+                // The title is escaped for the query string, so "The Matrix" is sent as "The%20Matrix".
+                var webRequest = Helper.WebRequestHelper.GetContent(string.Format(URL, Uri.EscapeDataString(movieTitle)));
                 var jObject = Newtonsoft.Json.Linq.JObject.Parse(webRequest);
                 var tokenResults = jObject["Similar"]["Results"];
                 var newRecommendedTitles = tokenResults.Select(token => (string)token.SelectToken("Name")).Where(name => !string.IsNullOrWhiteSpace(name)).ToList();

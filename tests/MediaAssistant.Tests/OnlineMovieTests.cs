@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -72,6 +73,10 @@ namespace MediaAssistant.Tests
             {
                 Assert.StartsWith("GIF89a", Encoding.ASCII.GetString(context.Movies.Single(m => m.Id == stored.Id).PosterImage));
             }
+            // No poster ("N/A") leaves the file it would have gone to closed.
+            var posterFile = Path.Combine(TestMedia.NewFolder(), "poster.jpg");
+            Assert.False(WebRequestHelper.Download("N/A", posterFile));
+            File.Open(posterFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         [DbFact]

@@ -71,6 +71,14 @@ namespace MediaAssistant.Tests
             Assert.Equal(2010, movie.Year);
             Assert.Equal(7.175m, movie.WeightedRating);
 
+            // A not-found answer has no vote count and keeps it; numbers read the same under any culture.
+            movie.UpdateMovie(JObject.Parse("{\"Response\":\"False\",\"Error\":\"Movie not found!\"}"));
+            Assert.Equal(1000, movie.Votes);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            movie.UpdateMovie(JObject.Parse("{\"imdbRating\":\"7.5\"}"));
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            Assert.Equal(7.5m, movie.Rating);
+
             var unrated = new Movie {Votes = 5000, WeightedRating = 7};
             unrated.CalculateWeightedRating();
             Assert.Equal(0, unrated.WeightedRating);

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading;
@@ -30,6 +31,7 @@ namespace MediaAssistant.Tests
             var music = TestMedia.Sparse(folder, "Scanned.mp3", 10);
             var largeMovie = TestMedia.Sparse(folder, "Large.avi", 100 * 1024 * 1024);
             var smallMovie = TestMedia.Sparse(folder, "Small.avi", 100 * 1024 * 1024 - 1);
+            var copiedMovie = Path.Combine(folder, "Copied.avi");
             db.SaveScannedFolders(new[] {ScannedDirectory.CreateScannedDirectory(folder, false, false, true, false)});
             var container = new CompositionContainer(new TypeCatalog(typeof (MediaFileScanner), typeof (StatusMessageService), typeof (StatusMessageBarPresenter)));
             var batch = new CompositionBatch();
@@ -47,6 +49,17 @@ namespace MediaAssistant.Tests
                 {
                     Thread.Sleep(100);
                 }
+                // A movie copied in after the scan is seen small when it appears and added once it has grown.
+                TestMedia.Sparse(folder, "Copied.avi", 1);
+                Thread.Sleep(1000);
+                using (var stream = File.OpenWrite(copiedMovie))
+                {
+                    stream.SetLength(100 * 1024 * 1024);
+                }
+                while (!db.IsMovieFileAdded(copiedMovie) && watch.Elapsed < TimeSpan.FromSeconds(40))
+                {
+                    Thread.Sleep(100);
+                }
                 scanner.Stop();
             }
             finally
@@ -58,6 +71,7 @@ namespace MediaAssistant.Tests
             Assert.True(db.IsMusicFileAdded(music));
             Assert.True(db.IsMovieFileAdded(largeMovie));
             Assert.False(db.IsMovieFileAdded(smallMovie));
+            Assert.True(db.IsMovieFileAdded(copiedMovie));
         }
     }
 }

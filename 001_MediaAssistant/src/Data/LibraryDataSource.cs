@@ -772,7 +772,7 @@ namespace MediaAssistant.Data
                 case "IsPlaying":
                     {
                         // Setting IsPlaying with nothing loaded starts the selected track. Play
-                        // sets PlayingMusic first, so the block below restarts the player for it.
+                        // sets PlayingMusic first, so the block below starts the player for it.
                         // Building the now-playing playlist and starting the DJ run in a Job, and
                         // the values are read back from the store by type.
                         if (PlayingMusic == null && SelectedMusic != null)
@@ -799,10 +799,8 @@ namespace MediaAssistant.Data
                         {
                             if (IsPlaying)
                             {
-                                // Stop and Close come before Play, so playback starts from the
-                                // beginning of the current Source and not from a paused position.
-                                MusicPlayer.Stop();
-                                MusicPlayer.Close();
+                                // A paused track resumes where it was paused; a new Source starts
+                                // from its beginning.
                                 MusicPlayer.Play();
 
                                 // Updates position and duration at once instead of waiting up to a
@@ -1346,7 +1344,7 @@ namespace MediaAssistant.Data
                 return;
             }
 
-            // PlayingMusic must be assigned before IsPlaying. The IsPlaying handler restarts the
+            // PlayingMusic must be assigned before IsPlaying. The IsPlaying handler starts the
             // player only when a track is already set.
             PlayingMusic = music;
             // A track gains 0.5 when it starts and another 0.5 in HandleMediaEndedEvent if it

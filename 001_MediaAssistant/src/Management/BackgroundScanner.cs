@@ -107,7 +107,7 @@ namespace MediaAssistant.Management
         protected void StartScanner(Job obj)
         {
             // Each pass sleeps one second and honours a pending pause before scanning. An
-            // exception from one pass does not end the loop.
+            // exception from one pass is logged and shown, and does not end the loop.
             while (!obj.Store.StopRequested)
             {
                 if (obj.Store.StopRequested) return;
@@ -117,8 +117,10 @@ namespace MediaAssistant.Management
                 {
                     TryToScan();
                 }
-                catch (Exception)
+                catch (Exception exception)
                 {
+                    MediaAssistant.DAL.Helper.Logger.Instance.Write(exception);
+                    SetStatusMessage(string.Format("{0}: {1}", Name, exception.Message));
                 }
             }
         }

@@ -13,6 +13,7 @@ namespace MediaAssistant.Management {
 	[Export]
 	public class MediaFileScanner : BackgroundScanner {
 		List<string> ExistingFiles { get; set; }
+		readonly object _existingFilesLock = new object();
 		Queue<string> ScanFolderQueue { get; set; }
 
 		public Dictionary<string, FileSystemWatcher> FileSystemWatchers { get; set; }
@@ -46,6 +47,7 @@ namespace MediaAssistant.Management {
 		/// </summary>
 		void UnsubscribeEvents(FileSystemWatcher fileSystemWatcher) {
 			fileSystemWatcher.Created -= HandleFileCreated;
+			fileSystemWatcher.Changed -= HandleFileCreated;
 			fileSystemWatcher.EnableRaisingEvents = false;
 			fileSystemWatcher.Dispose();
 		}
@@ -90,7 +92,7 @@ namespace MediaAssistant.Management {
 
 		/// <summary>
 		/// Watching starts before the folder is queued, so files created while it is scanned are
-		/// still reported. Watch ignores repeated paths, but the queue does not.
+		/// still reported. Watch ignores repeated paths and missing folders, but the queue does not.
 		/// </summary>
 		void Enqueue(string fullName) {
 			Watch(fullName);
@@ -98,7 +100,7 @@ namespace MediaAssistant.Management {
 		}
 
 		void Watch(string fullName) {
-			if(FileSystemWatchers.ContainsKey(fullName)) {
+			if(FileSystemWatchers.ContainsKey(fullName) || !Directory.Exists(fullName)) {
 				return;
 			}
 
@@ -112,20 +114,21 @@ namespace MediaAssistant.Management {
 
 		void SubscribeEvents(FileSystemWatcher watcher) {
 			watcher.Created += HandleFileCreated;
+			watcher.Changed += HandleFileCreated;
 		}
 
 		/// <summary>
-		/// FileSystemWatcher raises this on a thread pool thread. A new file is added directly, and
-		/// a new folder is scanned with all its subfolders.
+		/// FileSystemWatcher raises this on a thread pool thread. A new or growing file is added
+		/// directly, and a new folder is scanned with all its subfolders.
 		/// </summary>
 		void HandleFileCreated(object sender, FileSystemEventArgs e) {
-			if(e.ChangeType != WatcherChangeTypes.Created) {
+			if(e.ChangeType != WatcherChangeTypes.Created && e.ChangeType != WatcherChangeTypes.Changed) {
 				return;
 			}
 
 			if(File.Exists(e.FullPath)) {
 				AddFile(e.FullPath);
-			} else if(Directory.Exists(e.FullPath)) {
+			} else if(e.ChangeType == WatcherChangeTypes.Created && Directory.Exists(e.FullPath)) {
 				Scan(e.FullPath);
 			}
 		}
@@ -176,9 +179,11 @@ namespace MediaAssistant.Management {
 
 		void GetExistingFiles() {
 			// AddRange inserts items one by one, so the Contains check sees earlier items and
-			// duplicate names from the database are dropped.
-			ExistingFiles = new List<string>();
-			ExistingFiles.AddRange(DatabaseManager.Instance.GetImportedFileNames().Where(f=>!ExistingFiles.Contains(f)));
+			// duplicate names from the database are dropped. The watchers' threads add to the same list.
+			lock(_existingFilesLock) {
+				ExistingFiles = new List<string>();
+				ExistingFiles.AddRange(DatabaseManager.Instance.GetImportedFileNames().Where(f=>!ExistingFiles.Contains(f)));
+			}
 		}
 
 		/// <summary>
@@ -245,12 +250,15 @@ namespace MediaAssistant.Management {
 		
 		private void AddFile(string fileName) {
 			// The path is recorded before any checks, so a file reported by both the scan and the
-			// watcher, or a small movie, is only examined once. The comparison is case-sensitive.
-			if(ExistingFiles.Contains(fileName)) {
-				return;
-			}
+			// watcher is only examined once. The comparison is case-sensitive. The scanner and the
+			// watchers' threads call this at the same time.
+			lock(_existingFilesLock) {
+				if(ExistingFiles.Contains(fileName)) {
+					return;
+				}
 
-			ExistingFiles.Add(fileName);
+				ExistingFiles.Add(fileName);
+			}
 
 			if(Utility.IsMusicFile(fileName)) {
 				if(!DatabaseManager.Instance.IsMusicFileAdded(fileName)) {
@@ -259,8 +267,12 @@ namespace MediaAssistant.Management {
 				}
 			} else if(Utility.IsMovieFile(fileName)) {
 				FileInfo fileInfo = new FileInfo(fileName);
-				// 100 * 1024 * 1024 = 104,857,600 bytes. Movies smaller than this are never added.
+				// 100 * 1024 * 1024 = 104,857,600 bytes. Movies smaller than this are not added; one
+				// still being copied is looked at again as it grows.
 				if(fileInfo.Length < (100 * 1024 * 1024)) {
+					lock(_existingFilesLock) {
+						ExistingFiles.Remove(fileName);
+					}
 					return;
 				}
 				if(!DatabaseManager.Instance.IsMovieFileAdded(fileName)) {

@@ -94,13 +94,13 @@ namespace MediaAssistant.MusicDJ
         }
 
         /// <summary>
-        /// Draws in [0, 1) and takes the first track whose cumulative weight exceeds the draw.
-        /// Example: 0.5, 0.8, 1.0 with a draw of 0.65 picks the second. With no match the last
+        /// Draws in [0, total weight) and takes the first track whose cumulative weight exceeds the
+        /// draw. Example: 0.5, 0.8, 1.0 with a draw of 0.65 picks the second. With no match the last
         /// track is used, and an empty list gives null.
         /// </summary>
         private Music GetNextMusic(Music playingMusic)
         {
-            var randomNumber = Random.NextDouble();
+            var randomNumber = Random.NextDouble() * NextMusics.Sum(m => m.Probability);
             Music nextMusic = null;
             foreach (var next in NextMusics)
             {
@@ -171,14 +171,14 @@ namespace MediaAssistant.MusicDJ
         
         /// <summary>
         /// Requires a non-empty history, which CanMovePrevious reports. The current track goes back
-        /// to the front of NextMusics.
+        /// to the front of NextMusics, and the weights follow the track played again.
         /// </summary>
         private Music GetPreviousMusic()
         {
             NextMusics.Insert(0, DataSource.PlayingMusic);
 
             var music = PreviousMusicStack.Pop();
-            PrepareForNextMusic(DataSource.PlayingMusic);
+            PrepareForNextMusic(music);
             return music;
         }
 

@@ -11,7 +11,7 @@ namespace MediaAssistant.DAL.Helper
 		public static bool Download(string url, string fileName)
 		{
 			// The file is created or truncated before the download starts, so a failed request
-			// still leaves an empty file.
+			// still leaves an empty file; it is closed either way.
 			return Download(url, new FileStream(fileName, FileMode.Create));
 		}
 
@@ -40,8 +40,8 @@ namespace MediaAssistant.DAL.Helper
 				}
 				finally
 				{
-					// The caller's stream is closed here, so it cannot be written to after this
-					// returns.
+					// The caller's stream is closed here, as on every other way out below, so it
+					// cannot be written to after this returns.
 					stream.Close();
 					writer.Close();
 				}
@@ -51,6 +51,10 @@ namespace MediaAssistant.DAL.Helper
 			{
 				// Every error, including a bad URL or a network failure, is reported as false.
 				return false;
+			}
+			finally
+			{
+				stream.Close();
 			}
 		}
 
@@ -100,9 +104,8 @@ namespace MediaAssistant.DAL.Helper
 		{
 			var mStream = new MemoryStream();
 			Download(url, mStream);
-			// GetBuffer returns the whole internal buffer, which can be longer than the data
-			// written; an empty download gives an empty array.
-			var buffer = mStream.GetBuffer();
+			// Only the bytes written; an empty download gives an empty array.
+			var buffer = mStream.ToArray();
 			mStream.Close();
 			return buffer;
 		}

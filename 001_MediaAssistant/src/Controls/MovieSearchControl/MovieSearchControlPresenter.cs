@@ -82,6 +82,15 @@ namespace MediaAssistant.Controls.MovieSearchControl
             {
                 return;
             }
+            // Text that is no valid pattern, such as an unbalanced bracket, is searched for as it stands.
+            try
+            {
+                Regex.Match(string.Empty, searchText);
+            }
+            catch (ArgumentException)
+            {
+                searchText = Regex.Escape(searchText);
+            }
 
             WaitScreen.Show();
             // Background scanning is paused for the whole search and resumed after the results are
@@ -245,7 +254,7 @@ namespace MediaAssistant.Controls.MovieSearchControl
 
         /// <summary>
         /// The search text is a regular expression matched anywhere in the value, ignoring case, so
-        /// "." or "(" carry regex meaning. Null values never match.
+        /// "." or "(" carry regex meaning unless the text is no valid pattern. Null values never match.
         /// </summary>
         private static bool IsMatch(string actualData, string searchText)
         {

@@ -83,11 +83,12 @@ namespace MediaAssistant.Controls.MusicList
         private void ExecuteCopyFile(object obj)
         {
             // Full paths go on the clipboard as a file drop list, so a paste in Explorer copies
-            // the files. An empty selection gives an empty list.
+            // the files. An empty selection, which the clipboard refuses, copies nothing.
             var fileList = new System.Collections.Specialized.StringCollection();
 
             fileList.AddRange(View.GetSelectedMusics().Select(m => m.FullPath).ToArray());
-            Clipboard.SetFileDropList(fileList);
+            if (fileList.Count > 0)
+                Clipboard.SetFileDropList(fileList);
         }
 
         public DelegateCommand EditTagCommand { get; set; }
@@ -106,9 +107,9 @@ namespace MediaAssistant.Controls.MusicList
 
         private void ExecuteShowInWindowsExplorer(object obj)
         {
-            // This uses DataSource.SelectedMusic, not the multi-selection. A null SelectedMusic
-            // throws NullReferenceException.
-            SystemHelper.LocateInWndowsExplorer(DataSource.SelectedMusic.FullPath);
+            // This uses DataSource.SelectedMusic, not the multi-selection. Without one it does nothing.
+            if (DataSource.SelectedMusic != null)
+                SystemHelper.LocateInWndowsExplorer(DataSource.SelectedMusic.FullPath);
         }
 
         public DelegateCommand AddToPlaylistCommand { get; set; }

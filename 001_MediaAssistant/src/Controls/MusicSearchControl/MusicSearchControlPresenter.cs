@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -38,6 +39,14 @@ namespace MediaAssistant.Controls.MusicSearchControl
             {
                 return;
             }
+            try
+            {
+                Regex.Match(string.Empty, searchText);
+            }
+            catch (ArgumentException)
+            {
+                searchText = Regex.Escape(searchText);
+            }
 
             WaitScreen.Show();
             DataSource.SetMusicResults(DatabaseManager.Instance.GetAllMusics().Where(m => IsMatch(m, searchText)).ToArray());
@@ -45,7 +54,7 @@ namespace MediaAssistant.Controls.MusicSearchControl
         }
 
         /// <summary>
-        /// As in the movie search, the text is a regular expression matched anywhere in a value, ignoring case.
+        /// As in the movie search, the text is a regular expression (or, when no valid pattern, plain text) matched anywhere in a value, ignoring case.
         /// </summary>
         private static bool IsMatch(Music music, string searchText)
         {

@@ -62,21 +62,21 @@ namespace MediaAssistant.Controls.SendFeedback
         #region IDialogContentPresenter Members
 
         /// <summary>
-        /// Checks run only when the result is Ok and AllowContact is set; every other close returns
-        /// true. Failed checks warn the user and return false.
+        /// Checks run only when the result is Ok, the address checks only when AllowContact is set;
+        /// every other close returns true. Failed checks warn the user and return false.
         /// </summary>
         public bool OnClosing(DialogResult dialogResult)
         {
-            if (dialogResult == DialogResult.Ok && AllowContact)
+            if (dialogResult == DialogResult.Ok)
             {
-                if (string.IsNullOrWhiteSpace(FromEmailAddress))
+                if (AllowContact && string.IsNullOrWhiteSpace(FromEmailAddress))
                 {
                     MessageBox.Show("To contact you, we need your email address. Please enter your email address.",
                                     "Empty Email Address", MessageBoxButton.OK, MessageBoxImage.Warning);
                     return false;
                 }
 
-                if (!Regex.IsMatch(FromEmailAddress, @"^([\w-\.]+)@((?:[\w]+\.)+)([a-zA-Z]{2,4})$"))
+                if (AllowContact && !Regex.IsMatch(FromEmailAddress, @"^([\w-\.]+)@((?:[\w]+\.)+)([a-zA-Z]{2,4})$"))
                 {
                     MessageBox.Show(
                         "The email address you entered is invalid. Please enter a valid email address.",
@@ -119,8 +119,8 @@ namespace MediaAssistant.Controls.SendFeedback
             dialogPresenter.OkButtonCaption = "Send";
             Subject = string.Format("Exception \"{0}\" at Media Assistant {1}", exception.Message,
                                     SystemHelper.GetVersion());
-            // Pre-filled with the last stored address. It is written back only after
-            // EMailHelper.Send returns.
+            // Pre-filled with the last stored address. It is written back once the send is over,
+            // even a failed one.
             FromEmailAddress = RegistryHelper.FromEmailAddress;
             if (dialogPresenter.ShowDialog("Send Crash Report", this) != DialogResult.Ok)
                 return;
@@ -136,12 +136,18 @@ namespace MediaAssistant.Controls.SendFeedback
             message += string.Format("User's Comment\r\n{0}", Message);
 
 
-            // The wait screen covers the send, which happens on this thread. If Send throws,
-            // neither the address save nor Hide runs.
+            // The wait screen covers the send, which happens on this thread. If Send throws, the
+            // address is still saved and the screen hidden before the error goes on.
             Resolve<WaitScreenPresenter>().Show();
-            EMailHelper.Send(FromEmailAddress, Subject, message);
-            RegistryHelper.FromEmailAddress = FromEmailAddress;
-            Resolve<WaitScreenPresenter>().Hide();
+            try
+            {
+                EMailHelper.Send(FromEmailAddress, Subject, message);
+            }
+            finally
+            {
+                RegistryHelper.FromEmailAddress = FromEmailAddress;
+                Resolve<WaitScreenPresenter>().Hide();
+            }
         }
 
         public void SendFeedback()
@@ -165,9 +171,15 @@ namespace MediaAssistant.Controls.SendFeedback
             var subject = string.Format("Feedback for Media Assistant {0} - {1}", SystemHelper.GetVersion(), Subject);
 
             Resolve<WaitScreenPresenter>().Show();
-            EMailHelper.Send(FromEmailAddress, subject, message);
-            RegistryHelper.FromEmailAddress = FromEmailAddress;
-            Resolve<WaitScreenPresenter>().Hide();
+            try
+            {
+                EMailHelper.Send(FromEmailAddress, subject, message);
+            }
+            finally
+            {
+                RegistryHelper.FromEmailAddress = FromEmailAddress;
+                Resolve<WaitScreenPresenter>().Hide();
+            }
         }
 
         public Visibility CrashBugMessageVisibility

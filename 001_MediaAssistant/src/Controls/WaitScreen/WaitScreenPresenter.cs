@@ -267,10 +267,11 @@ namespace MediaAssistant.Controls.WaitScreen
         public bool Show(string message, bool disableParent)
         {
             // The message is updated even when the screen is already shown, so visible text can
-            // change. DisableParent keeps its earlier value.
+            // change. DisableParent keeps its earlier value, and a hide still pending is called off.
             Message = message;
             if (_isShown)
             {
+                _hideTimer.Stop();
                 return false;
             }
             DisableParent = disableParent;
