@@ -9,11 +9,11 @@ namespace MediaAssistant.DAL
     {
         public static global::MediaAssistant.DAL.DBUpdate CreateDBUpdate(string id, string version, global::System.DateTime updateDate)
         {
-            global::MediaAssistant.DAL.DBUpdate DBUpdate = new global::MediaAssistant.DAL.DBUpdate();
-            DBUpdate.Id = id;
-            DBUpdate.Version = version;
-            DBUpdate.UpdateDate = updateDate;
-            return DBUpdate;
+            global::MediaAssistant.DAL.DBUpdate dbUpdate = new global::MediaAssistant.DAL.DBUpdate();
+            dbUpdate.Id = id;
+            dbUpdate.Version = version;
+            dbUpdate.UpdateDate = updateDate;
+            return dbUpdate;
         }
 
 

@@ -11,7 +11,6 @@ using MediaAssistant.DAL.Helper;
 using MefBasic;
 using MefBasic.Extensions;
 using Newtonsoft.Json.Linq;
-using LibraryItem = MediaAssistant.DAL.LibraryItem;
 
 namespace MediaAssistant.DAL
 {
@@ -144,8 +143,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                ScannedDirectory[] records = Context.ScannedDirectories.ToArray();
-                return records;
+                return Context.ScannedDirectories.ToArray();
             }
         }
 
@@ -185,8 +183,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                int count = Context.Musics.Count();
-                return count;
+                return Context.Musics.Count();
             }
         }
 
@@ -194,8 +191,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Music[] records = Context.Musics.ToArray();
-                return records;
+                return Context.Musics.ToArray();
             }
         }
 
@@ -273,7 +269,7 @@ namespace MediaAssistant.DAL
                 waitScreen.Show(lines.Count(), 0);
                 // DoEvents pumps the UI message loop so the wait screen repaints. This is needed
                 // because the import holds the lock and runs on the calling thread.
-                MefBasic.Extensions.ApplicationExtension.DoEvents(Application.Current);
+                Application.Current.DoEvents();
 
                 Dictionary<string, Movie> dictionary = GetExistingMovieDictionary();
 
@@ -283,7 +279,7 @@ namespace MediaAssistant.DAL
                 foreach (string line in lines)
                 {
                     waitScreen.AdvanceProgress();
-                    MefBasic.Extensions.ApplicationExtension.DoEvents(Application.Current);
+                    Application.Current.DoEvents();
 
                     JObject jsonObject = JObject.Parse(line);
 
@@ -323,9 +319,8 @@ namespace MediaAssistant.DAL
         {
             // ToDictionary throws if two stored movies share one IMDb id. Movies with no id are
             // excluded, so blank ids never collide.
-            var dictionary = Context.Movies.Where(m => string.IsNullOrEmpty(m.IMDBId) == false).
+            return Context.Movies.Where(m => string.IsNullOrEmpty(m.IMDBId) == false).
                 ToDictionary(m => m.IMDBId, m => m);
-            return dictionary;
         }
 
         public IEnumerable<LibraryItem> GetRootLibraryItems()
@@ -343,7 +338,7 @@ namespace MediaAssistant.DAL
                         count++;
                         // At most three root items are returned, in the store's order. Each one is
                         // marked expanded for the tree view.
-                        if (count == 3)
+                        if (count == LibraryItemType.RootItemsCount)
                         {
                             break;
                         }
@@ -411,8 +406,7 @@ namespace MediaAssistant.DAL
             {
                 // Fetching through GetFixedLibraryItem creates the playlist if it is missing and
                 // saves it.
-                LibraryItem playlist = GetFixedLibraryItem("Last Imported Music");
-                return playlist;
+                return GetFixedLibraryItem("Last Imported Music");
             }
         }
 
@@ -475,8 +469,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] records = Context.GetFailedMovies().ToArray();
-                return records;
+                return Context.GetFailedMovies().ToArray();
             }
         }
 
@@ -484,8 +477,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] records = Context.GetNewMovies(selectedProfile).ToArray();
-                return records;
+                return Context.GetNewMovies(selectedProfile).ToArray();
             }
         }
 
@@ -493,8 +485,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] records = Context.GetWatchedMovies(selectedProfile).ToArray();
-                return records;
+                return Context.GetWatchedMovies(selectedProfile).ToArray();
             }
         }
 
@@ -502,8 +493,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] movies = Context.GetWishListMovie(selectedProfile).ToArray();
-                return movies;
+                return Context.GetWishListMovie(selectedProfile).ToArray();
             }
         }
 
@@ -511,8 +501,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] records = Context.GetStarMovies(selectedProfile).ToArray();
-                return records;
+                return Context.GetStarMovies(selectedProfile).ToArray();
             }
         }
 
@@ -520,8 +509,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] records = Context.GetRecentlyPlayedMovies(selectedProfile).ToArray();
-                return records;
+                return Context.GetRecentlyPlayedMovies(selectedProfile).ToArray();
             }
         }
 
@@ -529,8 +517,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] movies = Context.GetRecommendedMovies(selectedProfile).ToArray();
-                return movies;
+                return Context.GetRecommendedMovies(selectedProfile).ToArray();
             }
         }
 
@@ -570,8 +557,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Profile profile = Context.Profiles.FirstOrDefault(p => p.Name==profileName);
-                return profile;
+                return Context.Profiles.FirstOrDefault(p => p.Name==profileName);
             }
         }
 
@@ -579,8 +565,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] records = Context.Movies.ToArray();
-                return records;
+                return Context.Movies.ToArray();
             }
         }
 
@@ -590,8 +575,7 @@ namespace MediaAssistant.DAL
             {
                 // This is an ordinal, case-sensitive comparison under the current culture. "Bob"
                 // and "bob" count as different profiles.
-                bool result = Context.Profiles.Any(p => string.Compare(p.Name, profileName) == 0);
-                return result;
+                return Context.Profiles.Any(p => string.Compare(p.Name, profileName) == 0);
             }
         }
 
@@ -670,8 +654,7 @@ namespace MediaAssistant.DAL
             {
                 // CreateLibraryItem is called each time and no save follows here. The item is
                 // persisted with the next save.
-                LibraryItem libraryItem = Context.CreateLibraryItem("Year", year.ToString(CultureInfo.InvariantCulture));
-                return libraryItem;
+                return Context.CreateLibraryItem("Year", year.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -679,8 +662,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                IEnumerable<string> titles = Context.GetRecommendedMovieTitles(title);
-                return titles;
+                return Context.GetRecommendedMovieTitles(title);
             }
         }
 
@@ -690,8 +672,7 @@ namespace MediaAssistant.DAL
             {
                 // Titles are compared ignoring case, so "Alien" matches "alien". Every movie is
                 // loaded to do this.
-                bool result = GetAllMovies().Any(m => string.Compare(m.Title, movieTitle, true) == 0);
-                return result;
+                return GetAllMovies().Any(m => string.Compare(m.Title, movieTitle, true) == 0);
             }
         }
 
@@ -719,10 +700,9 @@ namespace MediaAssistant.DAL
             {
                 foreach (var movieTitle in recommendedMovieTitles)
                 {
-                    string title = movieTitle;
-                    if (!IsMovieExists(title))
+                    if (!IsMovieExists(movieTitle))
                     {
-                        CreateMovie(title);
+                        CreateMovie(movieTitle);
                     }
                 }
             }
@@ -771,10 +751,9 @@ namespace MediaAssistant.DAL
                 // title. Otherwise children keep their stored Index order. The result is lazy and
                 // is evaluated after the lock is released.
                 bool titleOrdered = libraryItem.Children.Any(o => o.Index == -1);
-                IOrderedEnumerable<LibraryItem> children = titleOrdered
+                return titleOrdered
                                                                ? libraryItem.Children.OrderBy(o => o.Title)
                                                                : libraryItem.Children.OrderBy(o => o.Index);
-                return children;
             }
         }
 
@@ -783,8 +762,7 @@ namespace MediaAssistant.DAL
             lock (LockObject)
             {
                 LibraryItem ratedLibrary = GetFixedLibraryItem("RatedLibrary");
-                LibraryItem result = ratedLibrary.Children.FirstOrDefault(o => o.Title==rated);
-                return result;
+                return ratedLibrary.Children.FirstOrDefault(o => o.Title==rated);
             }
         }
 
@@ -806,8 +784,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                ProfileMovie profileMovie = profile.ProfileMovies.FirstOrDefault(pm => pm.MovieId == movie.Id);
-                return profileMovie;
+                return profile.ProfileMovies.FirstOrDefault(pm => pm.MovieId == movie.Id);
             }
         }
 
@@ -838,8 +815,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] movies = GetAllMovies().Where(m => m.Watched == false).ToArray();
-                return movies;
+                return GetAllMovies().Where(m => m.Watched == false).ToArray();
             }
         }
 
@@ -853,8 +829,7 @@ namespace MediaAssistant.DAL
                 string[] recommendedMovieTitles = GetRecommendedMovieTitles(title).ToArray();
                 CreateMoviesNotInRepository(recommendedMovieTitles);
 
-                Movie[] movies = Context.Movies.Where(m => recommendedMovieTitles.Contains(m.Title)).ToArray();
-                return movies;
+                return Context.Movies.Where(m => recommendedMovieTitles.Contains(m.Title)).ToArray();
             }
         }
 
@@ -907,8 +882,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                LibraryItem nowPlayingPlaylist = GetFixedLibraryItem("Now Playing");
-                return nowPlayingPlaylist;
+                return GetFixedLibraryItem("Now Playing");
             }
         }
 
@@ -916,8 +890,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                bool isNowPlayingMusic = GetNowPlayingPlaylist().Musics.Any(m => m.Equals(music));
-                return isNowPlayingMusic;
+                return GetNowPlayingPlaylist().Musics.Any(m => m.Equals(music));
             }
         }
 
@@ -1059,8 +1032,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                bool hasAlternativeLocation = selectedMovie.AlternativeLocations.Count > 0;
-                return hasAlternativeLocation;
+                return selectedMovie.AlternativeLocations.Count > 0;
             }
         }
 
@@ -1085,8 +1057,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                int count = Context.Movies.Count();
-                return count;
+                return Context.Movies.Count();
             }
         }
 
@@ -1094,8 +1065,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                int count = Context.LibraryItems.Count();
-                return count;
+                return Context.LibraryItems.Count();
             }
         }
 
@@ -1150,8 +1120,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                LibraryItem item = Context.LibraryItems.FirstOrDefault(o => o.Type == type && o.Title == title);
-                return item;
+                return Context.LibraryItems.FirstOrDefault(o => o.Type == type && o.Title == title);
             }
         }
 
@@ -1182,8 +1151,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                bool result = Context.IsMusicFileAdded(fileName);
-                return result;
+                return Context.IsMusicFileAdded(fileName);
             }
         }
 
@@ -1191,8 +1159,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                bool result = Context.IsMovieFullPathAdded(fileName);
-                return result;
+                return Context.IsMovieFullPathAdded(fileName);
             }
         }
 
@@ -1201,8 +1168,7 @@ namespace MediaAssistant.DAL
             lock (LockObject)
             {
                 // Any status other than "Synced", including null, counts as de-synced.
-                Music[] musics = Context.Musics.Where(m => m.TagStatus != "Synced").ToArray();
-                return musics;
+                return Context.Musics.Where(m => m.TagStatus != "Synced").ToArray();
             }
         }
 
@@ -1238,8 +1204,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Music[] musics = Context.Musics.Where(m => m.TagStatus=="InvalidData").ToArray();
-                return musics;
+                return Context.Musics.Where(m => m.TagStatus=="InvalidData").ToArray();
             }
         }
 
@@ -1250,9 +1215,8 @@ namespace MediaAssistant.DAL
                 // The status filter runs in the database, but File.Exists cannot be translated to
                 // SQL. ToArray is therefore called first, so IsInvalidFile runs in memory on the
                 // rows already loaded.
-                IEnumerable<Music> musics = Context.Musics.Where(m => m.TagStatus == "InvalidFile").ToArray()
+                return Context.Musics.Where(m => m.TagStatus == "InvalidFile").ToArray()
                     .Where(IsInvalidFile);
-                return musics;
             }
         }
 
@@ -1271,8 +1235,7 @@ namespace MediaAssistant.DAL
         {
             lock (LockObject)
             {
-                Movie[] records = Context.GetRecentlyAddedMovies(selectedProfile).ToArray();
-                return records;
+                return Context.GetRecentlyAddedMovies(selectedProfile).ToArray();
             }
         }
 

@@ -875,21 +875,21 @@ namespace MediaAssistant.DAL
             Writers.Clear();
             Directors.Clear();
             Stars.Clear();
-            foreach (var libraryMovie in LibraryItems)
+            foreach (var libraryItem in LibraryItems)
             {
-                switch (libraryMovie.Type)
+                switch (libraryItem.Type)
                 {
                     case "Movie Genre":
-                        Genres.Add(libraryMovie);
+                        Genres.Add(libraryItem);
                         break;
                     case "Writer":
-                        Writers.Add(libraryMovie);
+                        Writers.Add(libraryItem);
                         break;
                     case "Director":
-                        Directors.Add(libraryMovie);
+                        Directors.Add(libraryItem);
                         break;
                     case "Actor":
-                        Stars.Add(libraryMovie);
+                        Stars.Add(libraryItem);
                         break;
                 }
             }

@@ -214,7 +214,7 @@ namespace MediaAssistant.DAL {
         /// </summary>
         private static Music CreateMusic(string fileName) {
             var fileInfo = new System.IO.FileInfo(fileName);
-            var music = new Music
+            return new Music
                             {
                                 Id = Guid.NewGuid().ToString(),
                                 FileName = fileInfo.Name,
@@ -225,7 +225,6 @@ namespace MediaAssistant.DAL {
                                 Status = Constants.MusicStatus.Pending,
                                 TagStatus = "InvalidData"
                             };
-            return music;
         }
 
         /// <summary>
@@ -504,13 +503,13 @@ namespace MediaAssistant.DAL {
         /// is always taken from the incoming record.
         /// </summary>
         private void UpdateExistingMovie(Movie exisingMovie, Movie movie) {
-            var existingMovieFileInfo = new System.IO.FileInfo(movie.FullPath);
+            var movieFileInfo = new System.IO.FileInfo(movie.FullPath);
             if (string.IsNullOrWhiteSpace(exisingMovie.FullPath))
             {
                 exisingMovie.FullPath = movie.FullPath;
                 exisingMovie.FileName = movie.FileName;
                 // If the file is gone, the size is recorded as 0.
-                exisingMovie.Size = existingMovieFileInfo.Exists ? existingMovieFileInfo.Length : 0;
+                exisingMovie.Size = movieFileInfo.Exists ? movieFileInfo.Length : 0;
                 exisingMovie.SizeText = Utility.GetFileSize((long)exisingMovie.Size.Value);
             }
             else if (exisingMovie.FullPath != movie.FullPath && !exisingMovie.AlternativeLocations.Any(l => l.Location == movie.FullPath))
@@ -555,10 +554,10 @@ namespace MediaAssistant.DAL {
                 AddAlternativeLocation(existingMovie, fileName);
             } else {
                 var movie = CreateMovie(fileName);
-                // Files under 100 MiB (100 * 1024 * 1024 = 104,857,600 bytes) are not added as new
+                // Files under 100 MiB (Utility.MinMovieFileSize, 104,857,600 bytes) are not added as new
                 // movies. A file of 700,000,000 bytes is kept and one of 50,000,000 is dropped.
                 // Nothing is saved for a dropped file.
-                if (movie.Size < 100 * 1024 * 1024 && movie.Size.HasValue) return;
+                if (movie.Size < Utility.MinMovieFileSize && movie.Size.HasValue) return;
                 Movies.AddObject(movie);                
             }
             Save();
@@ -621,8 +620,8 @@ namespace MediaAssistant.DAL {
         }
 
         public void UpdateRecommendedMovieTitle(bool showDrivesMoviesOnly, Profile selectedProfile) {
-            var recommendedMovie = GetOrCreateFixedLibraryItem("RecommendedMovieLibrary");
-            recommendedMovie.Title =
+            var recommendedMovieLibrary = GetOrCreateFixedLibraryItem("RecommendedMovieLibrary");
+            recommendedMovieLibrary.Title =
                 string.Format("Recommended ({0})",
                               GetRecommendedMovies(selectedProfile).Where(m => m.CanShow(showDrivesMoviesOnly)).Count());
         }
@@ -635,16 +634,16 @@ namespace MediaAssistant.DAL {
         }
 
         public void UpdateWatchedMovieTitle(bool showDrivesMoviesOnly, Profile selectedProfile) {
-            var watchedMovie = GetOrCreateFixedLibraryItem("WatchListLibrary");
+            var watchedMovieLibrary = GetOrCreateFixedLibraryItem("WatchListLibrary");
 
-            watchedMovie.Title = string.Format("Watched ({0})",
+            watchedMovieLibrary.Title = string.Format("Watched ({0})",
                                                GetWatchedMovies(selectedProfile).Where(m => m.CanShow(showDrivesMoviesOnly)).
                                                    Count());
         }
 
         public void UpdateFevoriteMovieTitle(bool showDrivesMoviesOnly, Profile selectedProfile) {
-            var favoritMovie = GetOrCreateFixedLibraryItem("StaredMovieLibrary");
-            favoritMovie.Title = string.Format("Favorite ({0})",
+            var favoriteMovieLibrary = GetOrCreateFixedLibraryItem("StaredMovieLibrary");
+            favoriteMovieLibrary.Title = string.Format("Favorite ({0})",
                                                GetStarMovies(selectedProfile).Where(m => m.CanShow(showDrivesMoviesOnly)).Count
                                                    ());
         }
@@ -668,9 +667,9 @@ namespace MediaAssistant.DAL {
         /// the caller queries again.
         /// </summary>
         public IEnumerable<Movie> UpdateProcessingTitle(bool showDrivesMoviesOnly) {
-            var processing = GetOrCreateFixedLibraryItem("ProcessingLibrary");
+            var processingLibrary = GetOrCreateFixedLibraryItem("ProcessingLibrary");
             var processingMovies = GetProcessingMovies().Where(m => m.CanShow(showDrivesMoviesOnly));
-            processing.Title = string.Format("Processing ({0})",
+            processingLibrary.Title = string.Format("Processing ({0})",
                                              processingMovies.Count());
             return processingMovies;
         }
@@ -692,7 +691,7 @@ namespace MediaAssistant.DAL {
 
         private static Movie CreateMovie(string fileName) {
             var fileInfo = new System.IO.FileInfo(fileName);
-            var movie = new Movie
+            return new Movie
                             {
                                 Id = Guid.NewGuid().ToString(),
                                 FileName = fileInfo.Name,
@@ -703,7 +702,6 @@ namespace MediaAssistant.DAL {
                                 Status = "Pending",
                                 WeightedRating = 0
                             };
-            return movie;
         }
 
         /// <summary>
@@ -768,11 +766,11 @@ namespace MediaAssistant.DAL {
         /// "Crime". Blank entries fall under Unknown.
         /// </summary>
         private void AddMovieToLibrary(Newtonsoft.Json.Linq.JObject jsonObject, Movie movie, string tokenName, string parentLibraryType, string libraryItemType) {
-            var actorString = (string)jsonObject.SelectToken(tokenName);
-            var actors = actorString.Split(new[] { ',' });
-            foreach (var s in actors.Select(s => s.Trim(' ')))
+            var tokenValue = (string)jsonObject.SelectToken(tokenName);
+            var names = tokenValue.Split(new[] { ',' });
+            foreach (var name in names.Select(s => s.Trim(' ')))
             {
-                AddMovieToLibrary(s, parentLibraryType, libraryItemType, movie);
+                AddMovieToLibrary(name, parentLibraryType, libraryItemType, movie);
             }
         }
 
@@ -849,16 +847,16 @@ namespace MediaAssistant.DAL {
         /// A null or blank value becomes "Unknown". Any other value is trimmed, so " Rock " and
         /// "Rock" share one category.
         /// </summary>
-        private static string GetTitle(string actualTitle) {
-            return !string.IsNullOrWhiteSpace(actualTitle)
-                                          ? actualTitle.Trim()
+        private static string GetTitle(string title) {
+            return !string.IsNullOrWhiteSpace(title)
+                                          ? title.Trim()
                                           : Unknown;
         }
 
-        private void AddMusicToLibrary(Music music, LibraryItem album) {
-            if (!album.Musics.Contains(music))
+        private void AddMusicToLibrary(Music music, LibraryItem libraryItem) {
+            if (!libraryItem.Musics.Contains(music))
             {
-                album.Musics.Add(music);
+                libraryItem.Musics.Add(music);
             }
         }
 
@@ -1026,8 +1024,7 @@ namespace MediaAssistant.DAL {
         private static System.Data.SQLite.SQLiteConnection GetSqLiteConnection() {
             var connectionString = string.Format(@"data source=""{0}""",
                                                  System.IO.Path.Combine(Helper.SystemHelper.GetAppDataLocation(), "MediaAssistantDb.s3db"));
-            var sqLiteConnection = new System.Data.SQLite.SQLiteConnection(connectionString);
-            return sqLiteConnection;
+            return new System.Data.SQLite.SQLiteConnection(connectionString);
         }
 
         /// <summary>
@@ -1214,8 +1211,8 @@ namespace MediaAssistant.DAL {
                     return recommendations.Select(m => m.RecommendedMovieTitle);
                 }
                 // The title is escaped for the query string, so "The Matrix" is sent as "The%20Matrix".
-                var webRequest = Helper.WebRequestHelper.GetContent(string.Format(URL, Uri.EscapeDataString(movieTitle)));
-                var jObject = Newtonsoft.Json.Linq.JObject.Parse(webRequest);
+                var content = Helper.WebRequestHelper.GetContent(string.Format(URL, Uri.EscapeDataString(movieTitle)));
+                var jObject = Newtonsoft.Json.Linq.JObject.Parse(content);
                 var tokenResults = jObject["Similar"]["Results"];
                 var newRecommendedTitles = tokenResults.Select(token => (string)token.SelectToken("Name")).Where(name => !string.IsNullOrWhiteSpace(name)).ToList();
                 if (newRecommendedTitles.Count == 0)

@@ -31,8 +31,8 @@ namespace MediaAssistant.DAL
 			var bytes = new byte[fileStream.Length];
 			fileStream.Read(bytes, 0, bytes.Length);
 			fileStream.Close();
-			var text = new UTF8Encoding();
-			return text.GetString(bytes);
+			var encoding = new UTF8Encoding();
+			return encoding.GetString(bytes);
 		}
 	}
 }

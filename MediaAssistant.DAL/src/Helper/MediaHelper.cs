@@ -10,12 +10,10 @@ namespace MediaAssistant.DAL.Helper
     {
         public static bool HasError(JObject jsonObject)
         {
-            string jsonResult = (string)jsonObject.SelectToken("Response");
+            string response = (string)jsonObject.SelectToken("Response");
             // Case-sensitive substring test, so any value containing "False" counts, but "false"
             // does not.
-            bool isError = jsonResult.Contains("Error") || jsonResult.Contains("False");
-
-            return isError;
+            return response.Contains("Error") || response.Contains("False");
         }
     }
 }

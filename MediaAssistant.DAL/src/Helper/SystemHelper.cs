@@ -94,10 +94,10 @@ namespace MediaAssistant.DAL.Helper
         }
         public static void StartAndWait(string filename)
         {
-            Process pwait=Process.Start(filename);
+            Process process=Process.Start(filename);
             // Process.Start returns null when no new process is started, so the method then
             // returns at once without waiting.
-            if (pwait != null) pwait.WaitForExit();
+            if (process != null) process.WaitForExit();
         }
 
     }

@@ -24,13 +24,13 @@ namespace MediaAssistant.DAL.Helper
 				var webRequest = (HttpWebRequest)WebRequest.Create(url);
 				var webResponse = webRequest.GetResponse();
 				
-				var reader = webResponse.GetResponseStream(); 
-				if (reader == null) return false;
+				var responseStream = webResponse.GetResponseStream(); 
+				if (responseStream == null) return false;
 
 				byte[] data;
 				// At most 500000 bytes are read, so a larger response is cut short and still
 				// reported as success.
-				using (var binaryReader = new BinaryReader(reader)) data = binaryReader.ReadBytes(500000);
+				using (var binaryReader = new BinaryReader(responseStream)) data = binaryReader.ReadBytes(500000);
 				webResponse.Close();
 
 				var writer = new BinaryWriter(stream);
@@ -65,7 +65,7 @@ namespace MediaAssistant.DAL.Helper
 				return string.Empty;
 
 			var webRequest = (HttpWebRequest)WebRequest.Create(url);
-			var webResponse = webRequest.GetResponse(); ;
+			var webResponse = webRequest.GetResponse();
 			var stream = webResponse.GetResponseStream(); 
 			if (stream == null) return string.Empty;
 			
@@ -102,11 +102,11 @@ namespace MediaAssistant.DAL.Helper
 
 		public static byte[] DownloadInCurrentThread(string url)
 		{
-			var mStream = new MemoryStream();
-			Download(url, mStream);
+			var memoryStream = new MemoryStream();
+			Download(url, memoryStream);
 			// Only the bytes written; an empty download gives an empty array.
-			var buffer = mStream.ToArray();
-			mStream.Close();
+			var buffer = memoryStream.ToArray();
+			memoryStream.Close();
 			return buffer;
 		}
 
