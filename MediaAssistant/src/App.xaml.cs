@@ -38,8 +38,8 @@ namespace MediaAssistant
         /// </summary>
         private static bool IsAlreadyRunning()
         {
-            var s = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            Mutex = new Mutex(true, Path.GetFileName(s));
+            var executablePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            Mutex = new Mutex(true, Path.GetFileName(executablePath));
             return !Mutex.WaitOne(0, false);
         }
 

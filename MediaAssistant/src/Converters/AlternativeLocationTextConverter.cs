@@ -21,8 +21,7 @@ namespace MediaAssistant.Converters
                 var movie = value as Movie;
                 if (movie != null && movie.AlternativeLocations.Count > 0)
                 {
-                    string text = string.Format("Alternative Locations ({0})", movie.AlternativeLocations.Count);
-                    return text;
+                    return string.Format("Alternative Locations ({0})", movie.AlternativeLocations.Count);
                 }
             }
             return string.Empty;

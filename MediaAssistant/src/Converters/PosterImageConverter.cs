@@ -39,8 +39,7 @@ namespace MediaAssistant.Converters
                     }
                     
                 }
-                var bitmapImage = ConvertTo.BitmapImage(bytes);
-                return bitmapImage;
+                return ConvertTo.BitmapImage(bytes);
             }
             catch (Exception)
             {

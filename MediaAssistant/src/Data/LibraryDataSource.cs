@@ -78,7 +78,7 @@ namespace MediaAssistant.Data
 
         #region MarkeAsPendingCommand Property
 
-        private bool CanExecuteExecuteMarkeAsPending(object arg)
+        private bool CanExecuteMarkeAsPending(object arg)
         {
             return SelectedMovie != null;
         }
@@ -650,7 +650,7 @@ namespace MediaAssistant.Data
             ShowAlternativeLocationsCommand = new DelegateCommand(ExecuteShowAlternativeLocations);
 
             MarkeAllFailedAsPendingCommand = new DelegateCommand(ExecuteMarkeAllFailedAsPending);
-            MarkeAsPendingCommand = new DelegateCommand(ExecuteMarkeAsPending, CanExecuteExecuteMarkeAsPending);
+            MarkeAsPendingCommand = new DelegateCommand(ExecuteMarkeAsPending, CanExecuteMarkeAsPending);
             SelectLibraryItemCommand = new DelegateCommand(ExecuteSelectLibraryItem);
 
             RootItems = new ObservableCollection<LibraryItem>();
@@ -721,9 +721,9 @@ namespace MediaAssistant.Data
 
         private static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            LibraryDataSource LibraryDataSource = (LibraryDataSource)d;
+            var dataSource = (LibraryDataSource)d;
 
-            LibraryDataSource.DoPropertyChanged(e);
+            dataSource.DoPropertyChanged(e);
         }
 
         #endregion
@@ -824,7 +824,7 @@ namespace MediaAssistant.Data
 
                 case "SelectedMusic":
                     {
-                        CanPlay = SelectedMusic != null ? true : PlayingMusic != null;
+                        CanPlay = SelectedMusic != null || PlayingMusic != null;
                         break;
                     }
 
@@ -846,9 +846,9 @@ namespace MediaAssistant.Data
                     {
                         // This runs once, when the constructor assigns the player, so the media
                         // events are wired before any Source is set.
-                        MusicPlayer.MediaEnded += new RoutedEventHandler(HandleMediaEndedEvent);
-                        MusicPlayer.MediaOpened += new RoutedEventHandler(HandleMediaOpenedEvent);
-                        MusicPlayer.MediaFailed += new EventHandler<ExceptionRoutedEventArgs>(HandleMediaFailedEvent);
+                        MusicPlayer.MediaEnded += HandleMediaEndedEvent;
+                        MusicPlayer.MediaOpened += HandleMediaOpenedEvent;
+                        MusicPlayer.MediaFailed += HandleMediaFailedEvent;
                         break;
                     }
 
@@ -886,10 +886,10 @@ namespace MediaAssistant.Data
                     {
                         if (e.NewValue != null)
                         {
-                            var movie = ((Movie)e.NewValue);
+                            var movie = (Movie)e.NewValue;
                             // Keeps command availability in step with edits to the selected
                             // movie's fields, for example IMDBId enabling ShowMovieInIMDB.
-                            movie.PropertyChanged += new PropertyChangedEventHandler(MoviePropertyChangedHandler);
+                            movie.PropertyChanged += MoviePropertyChangedHandler;
 
                             // Opening a new movie for a profile marks it as read for that profile.
                             if (SelectedProfile != null && movie.IsNew)
@@ -899,7 +899,7 @@ namespace MediaAssistant.Data
                         }
                         if (e.OldValue != null)
                         {
-                            ((Movie)e.OldValue).PropertyChanged -= new PropertyChangedEventHandler(MoviePropertyChangedHandler);
+                            ((Movie)e.OldValue).PropertyChanged -= MoviePropertyChangedHandler;
                         }
                         RaiseCanExecuteChanged();
                         break;
@@ -1067,9 +1067,9 @@ namespace MediaAssistant.Data
 
         public void SelectLastImportedPlaylist()
         {
-            LibraryItem updatedPlaylist = DatabaseManager.Instance.GetLastImportedPlaylist();
+            LibraryItem lastImportedPlaylist = DatabaseManager.Instance.GetLastImportedPlaylist();
             SelectedLibraryItem = null;
-            SelectedLibraryItem = updatedPlaylist;
+            SelectedLibraryItem = lastImportedPlaylist;
         }
 
         public void SetMusicResults(IEnumerable<Music> musics)
@@ -1130,10 +1130,9 @@ namespace MediaAssistant.Data
             // The list is built aside and assigned once, so the bound ResultMovies is replaced in
             // one step rather than changed row by row.
             var newResult = new ObservableCollection<Movie>();
-            newResult.Clear();
 
             int index = 1;
-            var unfilteredOrderedMovies = ShowDrivesMoviesOnly
+            var filteredMovies = ShowDrivesMoviesOnly
                                               ? movies.Where(m => m.IsLocal)
                                               : movies;
 
@@ -1141,8 +1140,8 @@ namespace MediaAssistant.Data
             // recommended and recently played or added lists. OrderByDescending puts null ratings
             // last. With ratings 8.4, 7.1 and 6.0 the movies get Index 1, 2 and 3.
             var orderedMovies = orderBySelector != null
-                                    ? unfilteredOrderedMovies.OrderByDescending(orderBySelector).ToArray()
-                                    : unfilteredOrderedMovies.ToArray();
+                                    ? filteredMovies.OrderByDescending(orderBySelector).ToArray()
+                                    : filteredMovies.ToArray();
             WaitScreen.Show(orderedMovies.Length, index - 1);
 
             foreach (Movie movie in orderedMovies)
@@ -1386,9 +1385,9 @@ namespace MediaAssistant.Data
             }
         }
 
-        public void SelectMusicDJ(string dJName)
+        public void SelectMusicDJ(string djName)
         {
-            SelectedMusicDJ = MusicDjs.FirstOrDefault((d) => d.Name == dJName);
+            SelectedMusicDJ = MusicDjs.FirstOrDefault((d) => d.Name == djName);
         }
 
         public void StartMusicDJ(Music playingMusic)
@@ -1551,10 +1550,10 @@ namespace MediaAssistant.Data
 
             // A DJ saved in the registry overrides the default chosen in LoadLibrary.
             // SingleOrDefault throws if two DJs share that name.
-            var radioMusicDj = MusicDjs.SingleOrDefault(m => m.Name == RegistryHelper.SelectedMusicDJ);
-            if (radioMusicDj != null)
+            var savedMusicDj = MusicDjs.SingleOrDefault(m => m.Name == RegistryHelper.SelectedMusicDJ);
+            if (savedMusicDj != null)
             {
-                SelectedMusicDJ = radioMusicDj;
+                SelectedMusicDJ = savedMusicDj;
             }
         }
 

@@ -267,9 +267,9 @@ namespace MediaAssistant.Management {
 				}
 			} else if(Utility.IsMovieFile(fileName)) {
 				FileInfo fileInfo = new FileInfo(fileName);
-				// 100 * 1024 * 1024 = 104,857,600 bytes. Movies smaller than this are not added; one
-				// still being copied is looked at again as it grows.
-				if(fileInfo.Length < (100 * 1024 * 1024)) {
+				// Movies smaller than 100 MB are not added; one still being copied is looked at again as
+				// it grows.
+				if(fileInfo.Length < Utility.MinMovieFileSize) {
 					lock(_existingFilesLock) {
 						ExistingFiles.Remove(fileName);
 					}

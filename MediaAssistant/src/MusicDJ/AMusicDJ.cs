@@ -46,16 +46,16 @@ namespace MediaAssistant.MusicDJ
             PreviousMusicStack = new Stack<Music>();
 
         }
-        private Music _initialized;
+        private Music _initializedMusic;
         #region IMusicDJ implementation
 
         public Music InitializedMusic
         {
-            get { return _initialized; }
+            get { return _initializedMusic; }
             private set
             {
              
-                _initialized = value;
+                _initializedMusic = value;
             }
         }
 
@@ -248,9 +248,9 @@ namespace MediaAssistant.MusicDJ
             SynchronizationContextHelper.Instance.Send(s => CanMovePrevious = (int)s > 0, PreviousMusicStack.Count);
         }
 
-        public void SetMoveNext(double calculateCumulativeProbability)
+        public void SetMoveNext(double totalProbability)
         {
-            SynchronizationContextHelper.Instance.Send(s => CanMoveNext = (double)s > 0, calculateCumulativeProbability);
+            SynchronizationContextHelper.Instance.Send(s => CanMoveNext = (double)s > 0, totalProbability);
         }
     }
 

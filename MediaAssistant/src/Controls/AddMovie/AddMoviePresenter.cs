@@ -72,15 +72,15 @@ namespace MediaAssistant.Controls.AddMovie
             // saved.
             movie.Status = "Creating";
 
-            JObject jobject;
-            this.IMDBMovieScanner.ProcessMovie(movie, out jobject);
+            JObject jsonObject;
+            this.IMDBMovieScanner.ProcessMovie(movie, out jsonObject);
 
             // Json.NET's explicit string conversion turns a missing token into null, so absent
             // fields leave the display property null.
-            obj.Store.Add((string) jobject.SelectToken("Genre"), "Genre");
-            obj.Store.Add((string) jobject.SelectToken("Director"), "Director");
-            obj.Store.Add((string) jobject.SelectToken("Writer"), "Writer");
-            obj.Store.Add((string) jobject.SelectToken("Actors"), "Actors");
+            obj.Store.Add((string) jsonObject.SelectToken("Genre"), "Genre");
+            obj.Store.Add((string) jsonObject.SelectToken("Director"), "Director");
+            obj.Store.Add((string) jsonObject.SelectToken("Writer"), "Writer");
+            obj.Store.Add((string) jsonObject.SelectToken("Actors"), "Actors");
         }
 
         [Import]

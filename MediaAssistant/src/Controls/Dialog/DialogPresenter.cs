@@ -109,13 +109,13 @@ namespace MediaAssistant.Controls.Dialog
             _executingCommand = true;
             // The command parameter must name a DialogResult member, e.g. "Ok", or Enum.Parse
             // throws.
-            var r = (DialogResult) Enum.Parse(typeof (DialogResult), obj.ToString());
+            var result = (DialogResult) Enum.Parse(typeof (DialogResult), obj.ToString());
 
             // If the content presenter refuses, the view stays open and the stored result is
             // unchanged.
-            if (ContentPresenter.OnClosing(r))
+            if (ContentPresenter.OnClosing(result))
             {
-                _dialogResult = r;
+                _dialogResult = result;
                 _view.Close();
             }
 

@@ -1,17 +1,21 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using MefBasic;
+
 namespace MediaAssistant.Controls.MovieMiddleToolBar {
     
     
     /// <summary>
-    /// MovieMiddleToolBarView
+    /// Interaction logic for MovieMiddleToolBarView.xaml
     /// </summary>
-    [System.ComponentModel.Composition.ExportAttribute()]
-    public partial class MovieMiddleToolBarView : System.Windows.Controls.UserControl, MefBasic.IView {
+    [Export]
+    public partial class MovieMiddleToolBarView : UserControl, IView {
         
         public MovieMiddleToolBarView() {
             InitializeComponent();
         }
         
-        object MefBasic.IView.DataContext {
+        object IView.DataContext {
           set { this.DataContext = value; }
         }
     }

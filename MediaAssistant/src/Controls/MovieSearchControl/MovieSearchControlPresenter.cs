@@ -136,22 +136,22 @@ namespace MediaAssistant.Controls.MovieSearchControl
 
                 if (CanSearchDirectors)
                 {
-                    SerarchLibraryItem(searchText, directors);
+                    SearchLibraryItem(searchText, directors);
                 }
 
                 if (CanSearchActors)
                 {
-                    SerarchLibraryItem(searchText, actors);
+                    SearchLibraryItem(searchText, actors);
                 }
 
                 if (CanSearchGenres)
                 {
-                    SerarchLibraryItem(searchText, movieGenres);
+                    SearchLibraryItem(searchText, movieGenres);
                 }
 
                 if (CanSearchWriters)
                 {
-                    SerarchLibraryItem(searchText, writers);
+                    SearchLibraryItem(searchText, writers);
                 }
             }
         }
@@ -195,7 +195,7 @@ namespace MediaAssistant.Controls.MovieSearchControl
         /// <summary>
         /// A matching library entry adds all its movies, skipping any already in the result.
         /// </summary>
-        private void SerarchLibraryItem(string searchText, LibraryItem libraryItem)
+        private void SearchLibraryItem(string searchText, LibraryItem libraryItem)
         {
             foreach (var item in libraryItem.Children)
             {

@@ -168,10 +168,10 @@ namespace MediaAssistant.Controls.MusicList
                 j =>
                     {
                         var dataSource = j.Store.GetObject<LibraryDataSource>();
-                        var selectedMusics2 = j.Store.GetObject<IEnumerable<Music>>();
+                        var storedSelectedMusics = j.Store.GetObject<IEnumerable<Music>>();
                         var selectedMusic = j.Store.GetObject<Music>();
 
-                        DatabaseManager.Instance.SetNowPlayingPlaylist(dataSource.ResultMusics, selectedMusics2,
+                        DatabaseManager.Instance.SetNowPlayingPlaylist(dataSource.ResultMusics, storedSelectedMusics,
                                                                        playingMusic);
 
                         // The DJ starts only after the now-playing list is stored, so it begins

@@ -1,4 +1,3 @@
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
@@ -12,7 +11,6 @@ namespace MediaAssistant.Controls.MusicList
     /// <summary>
     /// Interaction logic for MusicListView.xaml
     /// </summary>
-    [GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
     [Export(typeof (IMusicListView))]
     public partial class MusicListView : UserControl, IMusicListView
     {

@@ -1,4 +1,3 @@
-using System.CodeDom.Compiler;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using MefBasic;
@@ -8,7 +7,6 @@ namespace MediaAssistant.Controls.MusicMiddlePanel
     /// <summary>
     /// Interaction logic for MusicMiddlePanelView.xaml
     /// </summary>
-    [GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
     [Export(typeof(IMusicMiddlePanelView))]
     public partial class MusicMiddlePanelView : UserControl, IMusicMiddlePanelView
     {

@@ -21,7 +21,7 @@ namespace MediaAssistant.Controls.PlayerControl
             this.InitializeComponent();
         }
 
-        private void HandleToolButtonClocked(object sender, RoutedEventArgs e)
+        private void HandleToolButtonClicked(object sender, RoutedEventArgs e)
         {
             // The menu opens on a normal click, not on the usual right click. It must be anchored
             // to the clicked button before IsOpen is set, or it opens at the wrong place.

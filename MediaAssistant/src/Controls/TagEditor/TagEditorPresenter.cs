@@ -251,40 +251,40 @@ namespace MediaAssistant.Controls.TagEditor
             // Example: albums "A", "", "A" give one distinct value, so Album = "A". "A" and "B"
             // give two, so the album is not editable. Distinct is case-sensitive, so "a" and "A"
             // count as two.
-            var sameAlbums = musics.Where(m => !string.IsNullOrWhiteSpace(m.Album)).Select(m => m.Album).Distinct();
-            if (sameAlbums.Count() <= 1)
+            var distinctAlbums = musics.Where(m => !string.IsNullOrWhiteSpace(m.Album)).Select(m => m.Album).Distinct();
+            if (distinctAlbums.Count() <= 1)
             {
-                Album = sameAlbums.SingleOrDefault();
+                Album = distinctAlbums.SingleOrDefault();
                 IsAlbumEditable = true;
             }
 
-            var sameArtists = musics.Where(m => !string.IsNullOrWhiteSpace(m.Artist)).Select(m => m.Artist).Distinct();
-            if (sameArtists.Count() <= 1)
+            var distinctArtists = musics.Where(m => !string.IsNullOrWhiteSpace(m.Artist)).Select(m => m.Artist).Distinct();
+            if (distinctArtists.Count() <= 1)
             {
-                Artist = sameArtists.SingleOrDefault();
+                Artist = distinctArtists.SingleOrDefault();
                 IsArtistEditable = true;
             }
 
-            var sameComposers = musics.Where(m => !string.IsNullOrWhiteSpace(m.Composer)).Select(m => m.Composer).Distinct();
-            if (sameComposers.Count() <= 1)
+            var distinctComposers = musics.Where(m => !string.IsNullOrWhiteSpace(m.Composer)).Select(m => m.Composer).Distinct();
+            if (distinctComposers.Count() <= 1)
             {
-                Composer = sameComposers.SingleOrDefault();
+                Composer = distinctComposers.SingleOrDefault();
                 IsComposerEditable = true;
             }
 
-            var sameGenres = musics.Where(m => !string.IsNullOrWhiteSpace(m.Genre)).Select(m => m.Genre).Distinct();
-            if (sameGenres.Count() <= 1)
+            var distinctGenres = musics.Where(m => !string.IsNullOrWhiteSpace(m.Genre)).Select(m => m.Genre).Distinct();
+            if (distinctGenres.Count() <= 1)
             {
-                Genre = sameGenres.SingleOrDefault();
+                Genre = distinctGenres.SingleOrDefault();
                 IsGenreEditable = true;
             }
 
             // Title follows the same rule but sets IsEditTitleChecked. A shared title is therefore
             // rewritten on Ok unless the box is cleared.
-            var sameTitles = musics.Where(m => !string.IsNullOrWhiteSpace(m.Title)).Select(m => m.Title).Distinct();
-            if (sameTitles.Count() <= 1)
+            var distinctTitles = musics.Where(m => !string.IsNullOrWhiteSpace(m.Title)).Select(m => m.Title).Distinct();
+            if (distinctTitles.Count() <= 1)
             {
-                Title = sameTitles.SingleOrDefault();
+                Title = distinctTitles.SingleOrDefault();
                 IsEditTitleChecked = true;
             }
         }

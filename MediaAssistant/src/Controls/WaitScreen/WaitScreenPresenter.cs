@@ -64,7 +64,7 @@ namespace MediaAssistant.Controls.WaitScreen
         }
 
         [Import]
-        public IEventAggregator EventAggreagtor { get; set; }
+        public IEventAggregator EventAggregator { get; set; }
 
         public Visibility ProgressBarVisibility
         {
@@ -242,7 +242,7 @@ namespace MediaAssistant.Controls.WaitScreen
 
         private void PublishShellDisabledChanged(bool disabled)
         {
-            EventAggreagtor.GetEvent<BaseEvent<ShellDisabledChangedEventArgs>>()
+            EventAggregator.GetEvent<BaseEvent<ShellDisabledChangedEventArgs>>()
                 .Publish(new ShellDisabledChangedEventArgs { Sender = this, Disabled = disabled });
         }
 
