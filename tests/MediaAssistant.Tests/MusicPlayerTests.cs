@@ -65,7 +65,7 @@ namespace MediaAssistant.Tests
             var dj = new SmartShuffleDJ {DataSource = dataSource};
             typeof (SmartShuffleDJ).GetProperty("ProbabilityService", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(dj, new SmartDJProbabilityCalculationService());
-            var preferances = new[] {RegistryHelper.GenrePreferance, RegistryHelper.AlbumPreferance, RegistryHelper.ArtistPreferance, RegistryHelper.ComposerPreferance};
+            var preferences = new[] {RegistryHelper.GenrePreferance, RegistryHelper.AlbumPreferance, RegistryHelper.ArtistPreferance, RegistryHelper.ComposerPreferance};
             try
             {
                 RegistryHelper.GenrePreferance = RegistryHelper.AlbumPreferance = RegistryHelper.ComposerPreferance = 0;
@@ -75,10 +75,10 @@ namespace MediaAssistant.Tests
             }
             finally
             {
-                RegistryHelper.GenrePreferance = preferances[0];
-                RegistryHelper.AlbumPreferance = preferances[1];
-                RegistryHelper.ArtistPreferance = preferances[2];
-                RegistryHelper.ComposerPreferance = preferances[3];
+                RegistryHelper.GenrePreferance = preferences[0];
+                RegistryHelper.AlbumPreferance = preferences[1];
+                RegistryHelper.ArtistPreferance = preferences[2];
+                RegistryHelper.ComposerPreferance = preferences[3];
             }
 
             // Same artist 1 + 5, the other 1 + its score of 3 (1 for the music's first play, 1 + 1 for the profile's).

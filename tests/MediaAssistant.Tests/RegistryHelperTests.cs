@@ -16,7 +16,7 @@ namespace MediaAssistant.Tests
             var culture = Thread.CurrentThread.CurrentCulture;
             var volume = RegistryHelper.Volume;
             var muted = RegistryHelper.IsMuted;
-            var genre = RegistryHelper.GenrePreferance;
+            var genrePreference = RegistryHelper.GenrePreferance;
             var address = RegistryHelper.FromEmailAddress;
             try
             {
@@ -24,13 +24,13 @@ namespace MediaAssistant.Tests
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                 RegistryHelper.Volume = 0.25;
                 RegistryHelper.IsMuted = !muted;
-                RegistryHelper.GenrePreferance = genre + 3;
+                RegistryHelper.GenrePreferance = genrePreference + 3;
                 RegistryHelper.FromEmailAddress = null;
                 Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 
                 Assert.Equal(0.25, RegistryHelper.Volume);
                 Assert.Equal(!muted, RegistryHelper.IsMuted);
-                Assert.Equal(genre + 3, RegistryHelper.GenrePreferance);
+                Assert.Equal(genrePreference + 3, RegistryHelper.GenrePreferance);
                 Assert.Equal("", RegistryHelper.FromEmailAddress);
             }
             finally
@@ -38,7 +38,7 @@ namespace MediaAssistant.Tests
                 Thread.CurrentThread.CurrentCulture = culture;
                 RegistryHelper.Volume = volume;
                 RegistryHelper.IsMuted = muted;
-                RegistryHelper.GenrePreferance = genre;
+                RegistryHelper.GenrePreferance = genrePreference;
                 RegistryHelper.FromEmailAddress = address;
             }
         }
