@@ -241,7 +241,7 @@ namespace MediaAssistant.DAL
             var imdbId = (string)jsonObject.SelectToken("imdbID");
             var existingMovie = Movies.FirstOrDefault(m => m.IMDBId == imdbId);
 
-            Movie resultImage = movie;
+            Movie actualMovie = movie;
 
             if (existingMovie != null)
             {
@@ -264,7 +264,7 @@ namespace MediaAssistant.DAL
                 }
 
                 existingMovie.Status = Constants.MovieStatus.Done;
-                resultImage = existingMovie;
+                actualMovie = existingMovie;
             }
             else
             {
@@ -276,7 +276,7 @@ namespace MediaAssistant.DAL
                 Save();
             }
 
-            return resultImage;
+            return actualMovie;
         }
 
         /// <summary>
